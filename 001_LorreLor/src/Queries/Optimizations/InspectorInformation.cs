@@ -1,0 +1,50 @@
+using System;
+
+namespace LorreLor.Queries.Optimizations
+{
+    public class InspectorInformation
+    {
+        private int _counter;
+
+        public int Id { get; set; }
+
+        public string FullName { get; set; }
+
+        public int ReportTypeId { get; set; }
+
+        public DateTime? InspectionDate { get; set; }
+
+        public bool Finished { get; private set; }
+
+        public void IncreaseCounter(DateTime? inspectorbInspectionDate)
+        {
+            if (Finished)
+            {
+                return;
+            }
+            this._counter++;
+            if (inspectorbInspectionDate.HasValue && InspectionDate.HasValue)
+            {
+                if (inspectorbInspectionDate > InspectionDate)
+                {
+                    InspectionDate = inspectorbInspectionDate;
+                }
+            }
+        }
+
+        public int GetCounter()
+        {
+            return this._counter;
+        }
+
+        public void FlagAsFinished()
+        {
+            Finished = true;
+        }
+
+        public void SetCounter(int inspectorCounter)
+        {
+            _counter = inspectorCounter;
+        }
+    }
+}

@@ -1,0 +1,142 @@
+namespace LorreLor.Queries
+{
+    using System;
+    using System.Collections.Generic;    
+    using System.Linq;
+    using DisconnectedSystem.Entities;    
+    using Helpers;
+
+    public class QuestionRelatedTools
+    {
+        /// <summary>
+        /// Returned when no number can be read from the text.
+        /// </summary>
+        private const string DefaultQuestionNumber = "0.0";
+
+        public string ExtractQuestionNumber(string completeQuestionText)
+        {
+            string questionNumberSource = completeQuestionText;
+            if (string.IsNullOrWhiteSpace(questionNumberSource))
+            {
+                return QuestionRelatedTools.DefaultQuestionNumber;
+            }
+
+            // Splits on dots, dashes and spaces into at most ten parts; anything past the ninth
+            // separator stays in the last part.
+            var splitted = questionNumberSource.Split(new[] { ".", "-", " " }, 10, StringSplitOptions.RemoveEmptyEntries);
+            if (!splitted.Any())
+            {
+                return DefaultQuestionNumber;
+            }
+
+            string result = string.Empty;
+            foreach (var item in splitted)
+            {
+                int outInt;
+                bool success = int.TryParse(item, out outInt);
+
+                // Es war keine zahl, aber auch kein buchstaben. Nun endet die nummernerkennung
+                if (!success && !this.IsEnglishLetter(item))
+                {
+                    break;
+                }
+
+                if (!success && this.IsEnglishLetter(item))
+                {
+                    result = StringHelper.AddWithSeperator(result, item.ToUpper(), ".");
+                }                
+                else
+                {
+                    // Numbers are re-rendered, so leading zeros are lost, e.g. "05" becomes "5".
+                    result = StringHelper.AddWithSeperator(result, ConvertHelper.ConvertToString(outInt), ".");
+                }                
+            }
+
+            return result;
+        }
+
+        private bool IsEnglishLetter(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                return false;
+            }
+            if (text.Length > 2)
+            {
+                return false;
+            }
+
+            return text.All(c => (c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z'));
+        }
+
+        public string ExtractChapter(string questionName)
+        {
+            // Text before the first dot, e.g. "3.12" gives "3"; empty without a dot.
+            return !string.IsNullOrWhiteSpace(questionName) && questionName.Contains(".") ? questionName.Substring(0, questionName.IndexOf(".", StringComparison.Ordinal)) : string.Empty;
+        }
+
+        public string ExtractQuestionText(string fullText, string questionNumber)
+        {
+            if (string.IsNullOrWhiteSpace(questionNumber))
+            {
+                return fullText;
+            }
+            if (string.IsNullOrWhiteSpace(fullText))
+            {
+                return string.Empty;
+            }
+            if (fullText.Length <= questionNumber.Length)
+            {
+                return string.Empty;
+            }
+
+            var result = fullText.Substring(questionNumber.Length);
+
+            // The dash is looked up after the number, the other marks in the whole text, so their
+            // positions are measured differently.
+            var positions = new List<int>()
+                                {
+                                    result.IndexOf("-", StringComparison.Ordinal),
+                                    fullText.IndexOf("\\", StringComparison.Ordinal),
+                                    fullText.IndexOf("/", StringComparison.Ordinal),
+                                    fullText.IndexOf(">", StringComparison.Ordinal),
+                                    fullText.IndexOf("<", StringComparison.Ordinal)
+                                };
+            // Five entries sorted ascending, so index 4 is the largest position, and -1 when none
+            // of the marks occur.
+            positions.Sort();
+            int firstOccurance = positions[4];
+            // Only a mark found within the first few characters is skipped, together with
+            // everything before it.
+            if (firstOccurance != 0 && firstOccurance <= 3)
+            {
+                result = result.Substring(firstOccurance + 1);
+            }
+
+            return result.Trim();
+        }
+
+        public string CreateDisplayText(QuestionStorage questionStorage)
+        {
+            if (questionStorage == null)
+            {
+                // A missing question is shown as the default number with the custom marker.
+                return "0.0 - (Custom Question)";
+            }
+
+            string questionNumber = StringHelper.AddWithSeperator(questionStorage.QuestionNumber, questionStorage.QuestionText, " - ");
+            if (questionStorage.CustomQuestion)
+            {
+                questionNumber = StringHelper.AddWithSeperator(questionNumber, @"(Custom Question)", " ");
+            }
+
+            return questionNumber;
+        }
+
+        public bool IsQuestionAChapterQuestion(string questionName)
+        {
+            // A number ending in ".0", such as "4.0", marks a chapter heading.
+            return !string.IsNullOrWhiteSpace(questionName) && questionName.Contains(".") && questionName.Trim().EndsWith(".0");
+        }
+    }
+}
