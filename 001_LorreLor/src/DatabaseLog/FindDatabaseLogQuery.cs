@@ -2,8 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
-using Objektinstanz.Core.Converters;
-using Objektinstanz.Core.StringHelpers;
+using LorreLor.Helpers;
 using LorreLor.Queries;
 
 namespace LorreLor.DatabaseLog

@@ -195,7 +195,7 @@ namespace LorreLor.DisconnectedSystem
             _protocol.ShowMergeResults(showMergeResults);
         }
 
-        public void SaveDocument(DocumentManagementObject documentObjectFromClient, DocumentManagementObject documentObjectFromServer)
+        public void SaveDocument(DocumentManagementObject documentObjectFromClient, DocumentManagementObject documentObjectFromServer = null)
         {
             _virtualStorageService.SaveDocument(documentObjectFromClient, documentObjectFromServer);
         }

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using LorreLor.Helpers;
 using LorreLor.Mappers;
-using Dralerix3d.Library.Provider.Datasource;
 
 namespace LorreLor.Queries
 {

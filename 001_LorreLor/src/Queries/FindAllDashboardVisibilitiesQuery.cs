@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Data;
-using Objektinstanz.Core.Converters;
+using LorreLor.Helpers;
 
 namespace LorreLor.Queries
 {

@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Data;
-using Objektinstanz.Core.Converters;
+using LorreLor.Helpers;
 using System.Linq;
 
 namespace LorreLor.Queries

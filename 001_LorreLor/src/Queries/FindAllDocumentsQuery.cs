@@ -4,11 +4,9 @@ using System.Data;
 using System.Windows;
 using LorreLor.AutocompleteSystem;
 using LorreLor.DisconnectedSystem.Entities.DocumentManagement;
-using LorreLor.DisconnectedSystem.Entities.MasterData;
 using LorreLor.Helpers;
 using LorreLor.Mappers;
 using LorreLor.QueryFilters;
-using Dralerix3d.Library.Provider.Datasource;
 
 namespace LorreLor.Queries
 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using LorreLor.Helpers;
 
-using Objektinstanz.Core.Converters;
-using Dralerix3d.Library.Provider.Datasource;
 
 namespace LorreLor.Queries
 {

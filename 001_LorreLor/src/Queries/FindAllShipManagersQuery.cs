@@ -1,5 +1,4 @@
 using System.Collections.ObjectModel;
-using Dralerix3d.Library.DataSources.SqlHelper;
 using LorreLor.Helpers;
 
 namespace LorreLor.Queries

@@ -55,11 +55,11 @@ namespace LorreLor.TreeSystem
                     }
                     else if (observation.TargetDate > DateTime.Now)
                     {
-                        state = ObservationState.DeficiencyYellow;
+                        state = ObservationState.DeficiencyWithTargetDate;
                     }
                     else
                     {
-                        state = ObservationState.DeficiencyRed;
+                        state = ObservationState.DeficiencyWithOverdueDate;
                     }
 
                 }
@@ -72,11 +72,11 @@ namespace LorreLor.TreeSystem
                     }
                     else if (observation.TargetDate > DateTime.Now)
                     {
-                        state = ObservationState.ObservationYellow;
+                        state = ObservationState.ObservationWithTargetDate;
                     }
                     else
                     {
-                        state = ObservationState.ObservationRed;
+                        state = ObservationState.ObservationWithOverdueDate;
                     }
                 }
             }

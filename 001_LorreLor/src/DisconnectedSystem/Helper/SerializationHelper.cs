@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
@@ -71,6 +72,22 @@ namespace LorreLor.DisconnectedSystem.Helper
                 result = serializer.Deserialize(reader);
             }
             return result as T;
+        }
+
+        /// <summary>
+        /// Reads a file written by a BinaryFormatter; as with Deserialize, value only supplies the
+        /// type and a null value returns null.
+        /// </summary>
+        public static T BinaryDeserialize<T>(T value, string fileName) where T : class
+        {
+            if (value == null)
+            {
+                return null;
+            }
+            using (var stream = File.OpenRead(fileName))
+            {
+                return new BinaryFormatter().Deserialize(stream) as T;
+            }
         }
     }
 }

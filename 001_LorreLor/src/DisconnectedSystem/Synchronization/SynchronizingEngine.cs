@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using log4net;
-using Objektinstanz.Core.DataBridge;
 using LorreLor.DisconnectedSystem.Entities.DocumentManagement;
 using LorreLor.DisconnectedSystem.FileSystem;
 using LorreLor.DisconnectedSystem.Model;

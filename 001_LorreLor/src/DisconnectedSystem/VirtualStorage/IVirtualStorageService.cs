@@ -20,7 +20,7 @@ namespace LorreLor.DisconnectedSystem.VirtualStorage
         /// reportFromServer is the server copy the local report is saved against; the returned
         /// array carries the resulting ids.
         /// </summary>
-        int[] SaveReport(ReportStorage report, ReportStorage reportFromServer);
+        int[] SaveReport(ReportStorage report, ReportStorage reportFromServer = null);
         /// <summary>
         /// doNotCalculate defaults to false, so callers get calculated values unless they ask
         /// otherwise.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using LorreLor.DisconnectedSystem.Entities;
-using Objektinstanz.Core.Serialization;
+using LorreLor.DisconnectedSystem.Helper;
 
 namespace LorreLor.Queries.Optimizations
 {

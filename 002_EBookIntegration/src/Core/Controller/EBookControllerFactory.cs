@@ -1,4 +1,4 @@
-using Chemserve3d.Library.Interfaces;
+using Dralerix3d.Library.Interfaces;
 using EBookIntegration.Core.Factories;
 using EBookIntegration.Core.Repositories;
 using EBookIntegration.Core.Services;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
-using Chemserve3d.Library.Interfaces;
+using Dralerix3d.Library.Interfaces;
 
 namespace EBookIntegration.Core.Repositories
 {

@@ -8,7 +8,7 @@ using LorreLor.DisconnectedSystem.ServerResponses;
 using LorreLor.DisconnectedSystem.Synchronization.MergeEngine;
 using LorreLor.Queries;
 using DraleRix_3DLocalSql.Core.ColumnDefinitions;
-using Talnetro.Core.StringHelpers;
+using LorreLor.Helpers;
 using log4net;
 
 namespace LorreLor.DisconnectedSystem.Synchronization.Helper  {
@@ -116,7 +116,7 @@ namespace LorreLor.DisconnectedSystem.Synchronization.Helper  {
 
             // Properties whose merge result is None are left out, so only changed values are
             // listed.
-            IEnumerable<PropertyMergeResult> propertyResultList = result.PropertyResultList.Where(find => find.MergeResult != MergeResults.None);
+            IEnumerable<PropertyMergeResult> propertyResultList = result.PropertyResultList.Where(find => find.MergeResult != MergeResult.NoConflictNoChanges);
 
             // An update with no changed properties is treated as a new report whose values all
             // come from the client.
@@ -167,7 +167,7 @@ namespace LorreLor.DisconnectedSystem.Synchronization.Helper  {
 
             string mergeMessage = string.Empty;
 
-            IEnumerable<PropertyMergeResult> propertyResultList = result.PropertyResultList.Where(find => find.MergeResult != MergeResults.None);
+            IEnumerable<PropertyMergeResult> propertyResultList = result.PropertyResultList.Where(find => find.MergeResult != MergeResult.NoConflictNoChanges);
 
             if(result.IsUpdatedNeeded() && !propertyResultList.Any()) {
                 string mergeMessageNew = "Merge engine detected new observation. Taking all values from client.";

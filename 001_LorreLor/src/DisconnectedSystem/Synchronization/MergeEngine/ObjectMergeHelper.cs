@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Chemserve3d.Library.Model.Entities.View;
 
 namespace LorreLor.DisconnectedSystem.Synchronization.MergeEngine
 {
