@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using LorreLor.DisconnectedSystem;
 using LorreLor.DisconnectedSystem.Model;
-using log4net;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.LorreLor
@@ -10,32 +8,27 @@ namespace EnterpriseApplications.Tests.LorreLor
     /// <summary>
     /// L12: the offline store behind DisconnectedSystemFacade.
     /// </summary>
-    [Collection("MainApplication")]
     public class OfflineStoreTests
     {
         [Fact]
         public void ReportAndFindingAreSavedReadBackAndDeleted()
         {
-            using (var folder = new TempFolder())
-            {
-                DisconnectedSystemFacade.Init(folder.Path, null, LogManager.GetLogger(typeof(OfflineStoreTests)));
-                var facade = new DisconnectedSystemFacade();
+            var facade = TestApplication.Instance.OfflineStore;
 
-                var report = new ReportStorage { NewlyCreatedInspection = true, Imo = "9123456", InspectionDate = new DateTime(2026, 3, 1), ReportComments = "offline" };
-                int reportId = facade.SaveReport(report, null)[0];
-                var finding = new ObservationStorage { ReportId = reportId, QuestionNumber = "1.2", InspectorComment = "leak" };
-                int findingId = facade.SaveObservation(finding, null)[0];
+            var report = new ReportStorage { NewlyCreatedInspection = true, Imo = "9123456", InspectionDate = new DateTime(2026, 3, 1), ReportComments = "offline" };
+            int reportId = facade.SaveReport(report, null)[0];
+            var finding = new ObservationStorage { ReportId = reportId, QuestionNumber = "1.2", InspectorComment = "leak" };
+            int findingId = facade.SaveObservation(finding, null)[0];
 
-                Assert.Equal("offline", facade.GetReportById(reportId).ReportComments);
-                Assert.Equal("leak", facade.GetObservationById(findingId, reportId).InspectorComment);
-                Assert.True(facade.IsThisReportLocallyCreated(new ReportStorage { ReportId = reportId }));
-                Assert.True(facade.IsThisObservationLocallyCreated(finding));
+            Assert.Equal("offline", facade.GetReportById(reportId).ReportComments);
+            Assert.Equal("leak", facade.GetObservationById(findingId, reportId).InspectorComment);
+            Assert.True(facade.IsThisReportLocallyCreated(new ReportStorage { ReportId = reportId }));
+            Assert.True(facade.IsThisObservationLocallyCreated(finding));
 
-                facade.DeleteObservation(reportId, findingId);
-                Assert.Null(facade.GetObservationById(findingId, reportId));
-                facade.DeleteReport(report);
-                Assert.Null(facade.GetReportById(reportId));
-            }
+            facade.DeleteObservation(reportId, findingId);
+            Assert.Null(facade.GetObservationById(findingId, reportId));
+            facade.DeleteReport(report);
+            Assert.Null(facade.GetReportById(reportId));
         }
     }
 }

@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using EBookIntegration.Core.Controller;
+using LorreLor.DisconnectedSystem;
+using LorreLor.DisconnectedSystem.Helper;
+using LorreLor.Logger;
+using LorreLor.Queries;
+using ServerStandIn;
+using TaskPlanerLib.Controller;
+
+namespace Example
+{
+    /// <summary>
+    /// Wires the three libraries the way the main application does: one server store and one
+    /// cache for all of them, the singleton's settings, the question cache and the offline store.
+    /// </summary>
+    public class MainApplication
+    {
+        public MainApplication(string folder, int userId = 1, bool disconnectedMode = false)
+        {
+            Database = new ServerDatabase(Path.Combine(folder, "server"));
+            Cache = new SpeedCache(Database);
+            SqlAccess = new SqlAccess(Database);
+
+            MainApplicationApiSingleton.SetCacheInstance(Cache);
+            MainApplicationApiSingleton.SetUserId(userId);
+            MainApplicationApiSingleton.SetDisconnectedMode(disconnectedMode);
+            MainApplicationApiSingleton.SetDataTableCreationMethod(new TableCreation(Database).Create);
+            MainApplicationApiSingleton.SetProgressDisplaySystem((text, maximum) => new ConsoleProgressDisplay(text, maximum));
+
+            FindQuestionsByTemplateIdQuery.Init(disconnectedMode);
+            DisconnectedSystemFacade.Init(Path.Combine(folder, "offline"), null, LogService.GetLoggerInstance(disconnectedMode));
+            OfflineStore = new DisconnectedSystemFacade();
+
+            Tasks = new TaskController(SqlAccess, Cache);
+            EBook = new EBookControllerFactory().Create(Cache);
+        }
+
+        public ServerDatabase Database { get; private set; }
+        public SpeedCache Cache { get; private set; }
+        public SqlAccess SqlAccess { get; private set; }
+        public DisconnectedSystemFacade OfflineStore { get; private set; }
+        public TaskController Tasks { get; private set; }
+        public IEBookController EBook { get; private set; }
+    }
+
+    /// <summary>
+    /// The main application's progress display, written to the console.
+    /// </summary>
+    public class ConsoleProgressDisplay : IAnzeigeModul
+    {
+        private string _text;
+        private int _maximum;
+        private int _value;
+
+        public ConsoleProgressDisplay(string text, int maximum)
+        {
+            _text = text;
+            _maximum = maximum;
+        }
+
+        public void show() { Console.WriteLine(_text); }
+        public void hide() { }
+        public void label(string text) { _text = text; Console.WriteLine(text); }
+        public int maximum(int value = -1) { return value < 0 ? _maximum : (_maximum = value); }
+        public void performstep() { _value++; Console.WriteLine("{0}: {1}/{2}", _text, _value, _maximum); }
+        public int value(int newvalue = -1) { return newvalue < 0 ? _value : (_value = newvalue); }
+    }
+}

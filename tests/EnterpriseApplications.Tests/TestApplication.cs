@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using Example;
+using Xunit;
+
+// The libraries keep their wiring in static fields, so all tests share one started application
+// and run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EnterpriseApplications.Tests
+{
+    /// <summary>
+    /// The application as the example starts it, on a store in a temporary folder.
+    /// </summary>
+    public static class TestApplication
+    {
+        private static readonly TempFolder Folder = new TempFolder();
+        private static MainApplication _instance;
+
+        public static MainApplication Instance
+        {
+            get { return _instance ?? (_instance = new MainApplication(Folder.Path)); }
+        }
+
+        /// <summary>
+        /// Empties the view, then writes the rows into it.
+        /// </summary>
+        public static void Fill(string view, params Dictionary<string, object>[] rows)
+        {
+            Instance.Database.Execute("DELETE FROM " + view);
+            Instance.Database.Insert(view, rows);
+        }
+    }
+}
