@@ -172,12 +172,12 @@ namespace TaskPlanerLib.DAL
                 TaskId = SaveConverter.ConvertObjectToInt64(row["Task_ID"]),
                 Description = SaveConverter.ConvertObjectToString(row["Task_Description"]),
                 Responsible = SaveConverter.ConvertObjectToString(row["Task_Responsible"]),
-                IsDirty = false,
                 IsDone = SaveConverter.ConvertObjectToBool(row["Task_IsDone"]),
                 Mode = EntityMode.Update,
                 ObjectReferenceID = SaveConverter.ConvertObjectToInt64(row["Task_ObservationId"]),
                 TargetDate = SaveConverter.ConvertObjectToDateTime(row["Task_TargetDate"])
             };
+            task.IsDirty = false;
             return task;
         }
 
@@ -190,12 +190,12 @@ namespace TaskPlanerLib.DAL
                 TaskId = SaveConverter.ConvertObjectToInt(row["Task_ID"]),
                 Description = SaveConverter.ConvertObjectToString(row["Task_Description"]),
                 Responsible = SaveConverter.ConvertObjectToString(row["Task_Responsible"]),
-                IsDirty = false,
                 IsDone = SaveConverter.ConvertObjectToBool(row["Task_IsDone"]),
                 Mode = EntityMode.Update,
                 ObjectReferenceID = SaveConverter.ConvertObjectToInt64(row["Task_ObservationId"]),
                 TargetDate = SaveConverter.ConvertObjectToDateTime(row["Task_TargetDate"])
             };
+            task.IsDirty = false;
             return task;
         }
 
