@@ -58,7 +58,7 @@ namespace LorreLor.AutocompleteSystem
         public int GetTotalPages()
         {
             if (PageSize == 0) return 1;
-            return Convert.ToInt32(Math.Floor((double)TotalItems / PageSize)) + 1; 
+            return Math.Max(1, Convert.ToInt32(Math.Ceiling((double)TotalItems / PageSize)));
         }
 
         public void Move(PaginatorDirection direction)
@@ -66,7 +66,7 @@ namespace LorreLor.AutocompleteSystem
             switch (direction)
             {
                 case PaginatorDirection.Forward:
-                    if (CurrentIndex + PageSize > TotalItems) return;
+                    if (CurrentIndex + PageSize >= TotalItems) return;
                     CurrentIndex += PageSize;
                     break;
                     

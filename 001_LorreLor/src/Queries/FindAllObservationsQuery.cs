@@ -205,6 +205,11 @@ namespace LorreLor.Queries
 				filter = StringHelper.Combine(filter, string.Format("ismcategory_id={0}", IsmCategoryId), "{0} and {1}");
 			}
 
+            if (ReportType != 0)
+            {
+                filter = StringHelper.Combine(filter, string.Format("Report_Type_ID={0}", ReportType), "{0} and {1}");
+            }
+
             // The database filter is applied first, and the mode filter is then applied in memory
             // through a DataView.
             var result = Datasource.read(this, "vw_all_observations", "", filter);
