@@ -21,6 +21,7 @@ namespace Example
             Database = new ServerDatabase(Path.Combine(folder, "server"));
             Cache = new SpeedCache(Database);
             SqlAccess = new SqlAccess(Database);
+            Server = new ServerOperationService(Database, Path.Combine(folder, "server-files"), Path.Combine(folder, "documents"));
 
             MainApplicationApiSingleton.SetCacheInstance(Cache);
             MainApplicationApiSingleton.SetUserId(userId);
@@ -29,7 +30,7 @@ namespace Example
             MainApplicationApiSingleton.SetProgressDisplaySystem((text, maximum) => new ConsoleProgressDisplay(text, maximum));
 
             FindQuestionsByTemplateIdQuery.Init(disconnectedMode);
-            DisconnectedSystemFacade.Init(Path.Combine(folder, "offline"), null, LogService.GetLoggerInstance(disconnectedMode));
+            DisconnectedSystemFacade.Init(Path.Combine(folder, "offline"), Server, LogService.GetLoggerInstance(disconnectedMode));
             OfflineStore = new DisconnectedSystemFacade();
 
             Tasks = new TaskController(SqlAccess, Cache);
@@ -39,6 +40,7 @@ namespace Example
         public ServerDatabase Database { get; private set; }
         public SpeedCache Cache { get; private set; }
         public SqlAccess SqlAccess { get; private set; }
+        public ServerOperationService Server { get; private set; }
         public DisconnectedSystemFacade OfflineStore { get; private set; }
         public TaskController Tasks { get; private set; }
         public IEBookController EBook { get; private set; }

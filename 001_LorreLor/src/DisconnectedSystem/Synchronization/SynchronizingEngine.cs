@@ -131,7 +131,7 @@ namespace LorreLor.DisconnectedSystem.Synchronization
                     // 1. documents
                     // 2. observations
                     controller.ChangeDisconnectedReportIdsToServerReportIdAfterSynchronization(
-                        originalReportIdBeforeUpload, thisReport.ServerReportId);
+                        originalReportIdBeforeUpload, thisReportSyncResult.ServerId);
 
                     _loggerService.Info("Report data for " + thisReport.ReportId +
                                         " successfully synchronized.");
