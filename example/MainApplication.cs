@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using EBookIntegration.Core.Controller;
+using EBookIntegration.View;
 using LorreLor.DisconnectedSystem;
 using LorreLor.DisconnectedSystem.Helper;
 using LorreLor.Logger;
 using LorreLor.Queries;
+using Microsoft.Win32;
 using ServerStandIn;
 using TaskPlanerLib.Controller;
 
@@ -33,7 +35,11 @@ namespace Example
             OfflineStore = new DisconnectedSystemFacade();
 
             Tasks = new TaskController(SqlAccess, Cache);
+            // The e-book reader's installer names the reader here (the stand-in beside this program).
+            using (var prefs = Registry.CurrentUser.CreateSubKey(@"Software\VB and VBA Program Settings\SMSeBookReaderSettings\Prefs"))
+                prefs.SetValue("PATHEXE", Path.Combine(Path.GetDirectoryName(typeof(MainApplication).Assembly.Location), "ebook reader.exe"));
             EBook = new EBookControllerFactory().Create(Cache);
+            EBookContents = new ContentsView(EBook);
         }
 
         public ServerDatabase Database { get; private set; }
@@ -42,6 +48,7 @@ namespace Example
         public DisconnectedSystemFacade OfflineStore { get; private set; }
         public TaskController Tasks { get; private set; }
         public IEBookController EBook { get; private set; }
+        public ContentsView EBookContents { get; private set; }
     }
 
     /// <summary>

@@ -10,12 +10,11 @@ namespace EBookIntegration
     /// </summary>
     public class ManualReferencesView : Form
     {
-        private readonly string _authorizationHeader;
         private readonly WebBrowser _webBrowser;
 
         public ManualReferencesView(string username, string password)
         {
-            _authorizationHeader = "Authorization: Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(username + ":" + password)) + Environment.NewLine;
+            AuthorizationHeader = "Authorization: Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(username + ":" + password)) + Environment.NewLine;
             _webBrowser = new WebBrowser { Dock = DockStyle.Fill, ObjectForScripting = new ScriptInterface(this) };
             Controls.Add(_webBrowser);
             Text = "Manual";
@@ -27,9 +26,20 @@ namespace EBookIntegration
             };
         }
 
+        /// <summary>
+        /// The header sent with every request.
+        /// </summary>
+        public string AuthorizationHeader { get; private set; }
+
+        /// <summary>
+        /// The address last navigated to, kept here as Mono's WebBrowser (no engine) keeps none.
+        /// </summary>
+        public string Url { get; private set; }
+
         public void SetWebbBrowserUrlToThisString(string url)
         {
-            _webBrowser.Navigate(url, null, null, _authorizationHeader);
+            Url = url;
+            _webBrowser.Navigate(url, null, null, AuthorizationHeader);
         }
     }
 }
