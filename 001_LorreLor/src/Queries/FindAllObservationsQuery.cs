@@ -182,7 +182,7 @@ namespace LorreLor.Queries
 
             if(!string.IsNullOrWhiteSpace(searchFilter))
             {
-                filter = StringHelper.Combine(filter, searchFilter, "{0} and {1}");
+                filter = StringHelper.Combine(filter, "(" + searchFilter + ")", "{0} and {1}");
             }
 
             if (!string.IsNullOrWhiteSpace(Imo))
@@ -204,6 +204,11 @@ namespace LorreLor.Queries
 			{
 				filter = StringHelper.Combine(filter, string.Format("ismcategory_id={0}", IsmCategoryId), "{0} and {1}");
 			}
+
+            if (ReportType != 0)
+            {
+                filter = StringHelper.Combine(filter, string.Format("Report_Type_ID={0}", ReportType), "{0} and {1}");
+            }
 
             // The database filter is applied first, and the mode filter is then applied in memory
             // through a DataView.

@@ -52,7 +52,7 @@ namespace LorreLor.QueryFilters
 
             var dateColoumns = GetDateFilterColumns();
             var date = filterDate.Value;
-            return dateColoumns.Select(dateColumn => string.Format("{0} >='{1:o}' AND {0} < '{2:o}'", dateColumn, date, date.AddDays(1).Date)).Aggregate(columnFilter, (current, operation) => StringHelper.Combine(current, operation, "{0} or {1}"));
+            return dateColoumns.Select(dateColumn => string.Format("{0} >='{1:yyyy-MM-dd HH:mm:ss}' AND {0} < '{2:yyyy-MM-dd HH:mm:ss}'", dateColumn, date, date.AddDays(1).Date)).Aggregate(columnFilter, (current, operation) => StringHelper.Combine(current, operation, "{0} or {1}"));
         }
 
         public string CreateFilter(string searchString, bool nokeywordsplitting = false)
