@@ -182,7 +182,7 @@ namespace LorreLor.Queries
 
             if(!string.IsNullOrWhiteSpace(searchFilter))
             {
-                filter = StringHelper.Combine(filter, searchFilter, "{0} and {1}");
+                filter = StringHelper.Combine(filter, "(" + searchFilter + ")", "{0} and {1}");
             }
 
             if (!string.IsNullOrWhiteSpace(Imo))
