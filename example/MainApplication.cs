@@ -5,6 +5,10 @@ using LorreLor.DisconnectedSystem;
 using LorreLor.DisconnectedSystem.Helper;
 using LorreLor.Logger;
 using LorreLor.Queries;
+using log4net.Appender;
+using log4net.Config;
+using log4net.Layout;
+using log4net.Util;
 using ServerStandIn;
 using TaskPlanerLib.Controller;
 
@@ -29,7 +33,13 @@ namespace Example
             MainApplicationApiSingleton.SetProgressDisplaySystem((text, maximum) => new ConsoleProgressDisplay(text, maximum));
 
             FindQuestionsByTemplateIdQuery.Init(disconnectedMode);
-            DisconnectedSystemFacade.Init(Path.Combine(folder, "offline"), null, LogService.GetLoggerInstance(disconnectedMode));
+            var logger = LogService.GetLoggerInstance(disconnectedMode);
+            // log4net as the main application configures it: one file appender, here in the folder,
+            // whose file is the LogName property that GetLoggerInstance has just set.
+            var logFile = new FileAppender { File = Path.Combine(folder, new PatternString("%property{LogName}").Format()), Layout = new PatternLayout("%date %-5level %logger - %message%newline") };
+            logFile.ActivateOptions();
+            BasicConfigurator.Configure(logFile);
+            DisconnectedSystemFacade.Init(Path.Combine(folder, "offline"), null, logger);
             OfflineStore = new DisconnectedSystemFacade();
 
             Tasks = new TaskController(SqlAccess, Cache);

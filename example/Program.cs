@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using LorreLor.Datastorage;
 using LorreLor.Queries;
+using LorreLor.UpdateSystem;
 using TaskPlanerLib.DAL.Enums;
 using TaskPlanerLib.Model;
 
@@ -16,6 +18,14 @@ namespace Example
         public static void Main(string[] args)
         {
             var folder = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "enterprise-example-" + Guid.NewGuid().ToString("N"));
+            // The main application's start: its version, then the update check with the update module
+            // beside it (or the one named by /updatemodule=<file>); the restart after an update passes
+            // ignoreUpdates.
+            Console.WriteLine("Version: " + UpdateManager.GetVersionNumber());
+            var updateModule = ApplicationPathUtility.GetParameter("updatemodule");
+            if (updateModule.Length == 0) updateModule = ApplicationPathUtility.GetApplicationPath() + "UpdateModule.exe";
+            if (UpdateManager.CheckForUpdates(updateModule, ApplicationPathUtility.GetCommandLineArguments()))
+                UpdateManager.DownloadAndApplyUpdate(updateModule);
             var application = new MainApplication(folder);
             Console.WriteLine("Store: " + folder);
 

@@ -17,8 +17,8 @@ namespace LorreLor.Datastorage
             if (Assembly.GetEntryAssembly() == null) return @"C:\resharperUnitTests\";
             // CodeBase is a file URI. LocalPath turns it into a normal Windows path.
             var u = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);
-            // Always ends with a backslash, so callers can append a file name directly.
-            return System.IO.Path.GetDirectoryName(u.LocalPath) + @"\";
+            // Always ends with the directory separator, so callers can append a file name directly.
+            return System.IO.Path.GetDirectoryName(u.LocalPath) + System.IO.Path.DirectorySeparatorChar;
         }
 
         public static string GetApplicationExecutableName()
