@@ -7,6 +7,10 @@ using LorreLor.DisconnectedSystem.Helper;
 using LorreLor.Logger;
 using LorreLor.Queries;
 using Microsoft.Win32;
+using log4net.Appender;
+using log4net.Config;
+using log4net.Layout;
+using log4net.Util;
 using ServerStandIn;
 using TaskPlanerLib.Controller;
 
@@ -32,7 +36,13 @@ namespace Example
             MainApplicationApiSingleton.SetProgressDisplaySystem((text, maximum) => new ConsoleProgressDisplay(text, maximum));
 
             FindQuestionsByTemplateIdQuery.Init(disconnectedMode);
-            DisconnectedSystemFacade.Init(Path.Combine(folder, "offline"), Server, LogService.GetLoggerInstance(disconnectedMode));
+            var logger = LogService.GetLoggerInstance(disconnectedMode);
+            // log4net as the main application configures it: one file appender, here in the folder,
+            // whose file is the LogName property that GetLoggerInstance has just set.
+            var logFile = new FileAppender { File = Path.Combine(folder, new PatternString("%property{LogName}").Format()), Layout = new PatternLayout("%date %-5level %logger - %message%newline") };
+            logFile.ActivateOptions();
+            BasicConfigurator.Configure(logFile);
+            DisconnectedSystemFacade.Init(Path.Combine(folder, "offline"), Server, logger);
             OfflineStore = new DisconnectedSystemFacade();
 
             Tasks = new TaskController(SqlAccess, Cache);
