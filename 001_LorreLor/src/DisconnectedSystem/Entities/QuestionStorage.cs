@@ -93,7 +93,7 @@ namespace LorreLor.DisconnectedSystem.Entities
         {
             var xml = SerializationHelper.Serialize(this);
             var questionStorage = new QuestionStorage();
-            SerializationHelper.Deserialize(xml, questionStorage);
+            questionStorage = SerializationHelper.Deserialize(xml, questionStorage);
             return questionStorage;
         } 
     }

@@ -10,7 +10,8 @@ namespace LorreLor.Queries.Optimizations
     /// <summary>
     /// Completes the QuickFiller's questions with the static question pool, a file in the
     /// QuickFiller's data directory that holds the questions of every template: a pool question
-    /// of a known template that the read questions lack is added to them.
+    /// of a known template that the read questions lack is added to them; a deleted pool question
+    /// belongs to no template (as in DataTableRowHelper).
     /// </summary>
     public class ReadStaticQuestionPool
     {
@@ -31,7 +32,7 @@ namespace LorreLor.Queries.Optimizations
                 return allQuestions;
 
             var templateIds = templates.Select(template => template.TemplateId).ToList();
-            foreach (var poolQuestion in _fileReader.LoadFromFile(poolFile).Where(question => templateIds.Contains(question.TemplateId)))
+            foreach (var poolQuestion in _fileReader.LoadFromFile(poolFile).Where(question => !question.IsDeleted && templateIds.Contains(question.TemplateId)))
             {
                 if (!allQuestions.Any(question => question.TemplateId == poolQuestion.TemplateId && question.QuestionNumber == poolQuestion.QuestionNumber))
                     allQuestions.Add(poolQuestion);
