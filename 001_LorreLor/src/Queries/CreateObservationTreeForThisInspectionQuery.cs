@@ -33,6 +33,7 @@ namespace LorreLor.Queries
                 QuickFillerMode = QuickFillerMode,
                 QuickFillerSystem = QuickFillerSystem,
                 ReportId = ReportId,
+                TemplateId = TemplateId,
                 ReportType = ReportType,
                 Filter = Filter,
                 UseDisconnectedSystem = UseDisconnectedSystem,

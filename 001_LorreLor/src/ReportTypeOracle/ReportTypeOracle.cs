@@ -85,7 +85,7 @@ namespace LorreLor.ReportTypeOracle
         public static bool CanTextBeSavedInChaptersInThisReportType(int reportTypeId)
         {
             int reportLayoutStyle = GetReportLayoutStyleCode(reportTypeId);
-            if(reportLayoutStyle == 7 && reportLayoutStyle == 8)
+            if(reportLayoutStyle == 7 || reportLayoutStyle == 8)
             {
                 return true;
             }

@@ -59,6 +59,15 @@ namespace EnterpriseApplications.Tests.LorreLor
         }
 
         [Fact]
+        public void LayoutEightAllowsTextInChaptersWhereTheReportTypeWouldNot()
+        {
+            TestApplication.Fill("vw_report_types", Row("type_id", 13, "def_code", 8), Row("type_id", 20));
+
+            Assert.True(Oracle.CanTextBeSavedInChaptersInThisReportType(13));
+            Assert.False(Oracle.CanTextBeSavedInChaptersInThisReportType(20));
+        }
+
+        [Fact]
         public void FieldDefinitionsComeFromTheConfigurationXmlOverTheDefaults()
         {
             TestApplication.Fill("vw_report_types",

@@ -132,6 +132,20 @@ namespace EnterpriseApplications.Tests.LorreLor
             Assert.Equal(new[] { "3.4 Extra check", "3.4", "Extra check" }, new[] { custom.TreeNodeText, custom.Question.QuestionNumber, custom.Question.QuestionText });
         }
 
+        [Fact]
+        public void TreeOfAllQuestionsHoldsTheUnansweredQuestionsOfTheTemplate()
+        {
+            FillQuestions();
+            FindQuestionsByTemplateIdQuery.Init(false);
+            TestApplication.Fill("vw_all_observations", Finding(14, "1.1", "Hull", true));
+
+            var root = new CreateObservationTreeForThisInspectionQuery { TemplateId = 7, ReportId = 50, Filter = ObservationsFilterMode.All }.Execute();
+
+            Assert.Equal(new[] { "1.1 - Hull", "1.2 - Deck" }, root.ChildNodes[0].ChildNodes.Select(node => node.TreeNodeText));
+            Assert.Equal(14, root.ChildNodes[0].ChildNodes[0].Observation.ObservationId);
+            Assert.Equal("2.1 - Engine", root.ChildNodes[1].ChildNodes.Single().TreeNodeText);
+        }
+
         [Theory]
         [InlineData(1, null, false, ObservationState.Deficiency)]
         [InlineData(1, 5, false, ObservationState.DeficiencyWithTargetDate)]
