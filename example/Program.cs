@@ -47,6 +47,7 @@ namespace Example
             foreach (var stored in application.Tasks.GetAllTasksByObservationID(findingId))
                 Console.WriteLine("  {0} {1} ({2}, due {3:yyyy-MM-dd}, done: {4})", stored.TaskId, stored.Description, stored.Responsible, stored.TargetDate, stored.IsDone);
             Console.WriteLine("Open tasks: {0}", application.Tasks.ObservationHasOpenTasks(findingId));
+            Console.WriteLine("E-book pages for question 1: {0}", application.EBook.IsEBookReferenceExisting(1));
         }
     }
 }
