@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using LorreLor.Queries;
 using Xunit;
-using static EnterpriseApplications.Tests.LorreLor.QueryRows;
+using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 
 namespace EnterpriseApplications.Tests.LorreLor
 {
@@ -33,14 +33,14 @@ namespace EnterpriseApplications.Tests.LorreLor
 
         private static System.Collections.Generic.Dictionary<string, object> Finding(object[] report, params object[] columns)
         {
-            return Of(report.Concat(columns).ToArray());
+            return Row(report.Concat(columns).ToArray());
         }
 
         [Fact]
         public void FindingsOfAReportFollowTheFilterMode()
         {
             FillFindings();
-            TestApplication.Fill("vw_questions", Of("template_id", 30, "question_no", "1.1", "pos1", 1), Of("template_id", 30, "question_no", "4.1", "pos1", 4));
+            TestApplication.Fill("vw_questions", Row("template_id", 30, "question_no", "1.1", "pos1", 1), Row("template_id", 30, "question_no", "4.1", "pos1", 4));
             FindQuestionsByTemplateIdQuery.Init(false);
 
             Func<ObservationsFilterMode, string> find = mode => string.Join(",", new FindAllObservationsQuery { ReportId = 201, TemplateId = 30, Filter = mode, EnableAscendingSortOrder = true }

@@ -1,7 +1,7 @@
 using System.Linq;
 using LorreLor.Queries;
 using Xunit;
-using static EnterpriseApplications.Tests.LorreLor.QueryRows;
+using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 
 namespace EnterpriseApplications.Tests.LorreLor
 {
@@ -13,14 +13,14 @@ namespace EnterpriseApplications.Tests.LorreLor
         [Fact]
         public void LookupListsHoldTheRowsOfTheirViews()
         {
-            TestApplication.Fill("vw_liste_cause", Of("cause_id", 2, "cause_description", "Training"), Of("cause_id", 1, "cause_description", "Maintenance"));
-            TestApplication.Fill("vw_liste_acceptance_text", Of("ACCEPTED_ID", 4, "ACCEPTANCE", "Accepted"));
-            TestApplication.Fill("vw_gen_reference", Of("gen_ref_id", 6, "gen_ref_text", "SOLAS"));
-            TestApplication.Fill("vw_liste_responsibility", Of("responsibility_id", 3, "resp_description", "Deck"));
-            TestApplication.Fill("vw_liste_ship_type", Of("SHIP_TYPE", "Tanker", "SHIP_TYPE_CODE", "T", "vetting_active", true));
-            TestApplication.Fill("vw_ship_manager", Of("SHIP_MGR_ID", 8, "SHIP_MANAGER", "Blue Seas"));
-            TestApplication.Fill("vw_report_type_categories", Of("ReportTypeCategoryId", 1, "ReportTypeCategory", "Vetting", "ReportTypeCategorySortOrder", 3),
-                Of("ReportTypeCategoryId", 2, "ReportTypeCategory", "Safety", "ReportTypeCategorySortOrder", 1));
+            TestApplication.Fill("vw_liste_cause", Row("cause_id", 2, "cause_description", "Training"), Row("cause_id", 1, "cause_description", "Maintenance"));
+            TestApplication.Fill("vw_liste_acceptance_text", Row("ACCEPTED_ID", 4, "ACCEPTANCE", "Accepted"));
+            TestApplication.Fill("vw_gen_reference", Row("gen_ref_id", 6, "gen_ref_text", "SOLAS"));
+            TestApplication.Fill("vw_liste_responsibility", Row("responsibility_id", 3, "resp_description", "Deck"));
+            TestApplication.Fill("vw_liste_ship_type", Row("SHIP_TYPE", "Tanker", "SHIP_TYPE_CODE", "T", "vetting_active", true));
+            TestApplication.Fill("vw_ship_manager", Row("SHIP_MGR_ID", 8, "SHIP_MANAGER", "Blue Seas"));
+            TestApplication.Fill("vw_report_type_categories", Row("ReportTypeCategoryId", 1, "ReportTypeCategory", "Vetting", "ReportTypeCategorySortOrder", 3),
+                Row("ReportTypeCategoryId", 2, "ReportTypeCategory", "Safety", "ReportTypeCategorySortOrder", 1));
 
             Assert.Equal(new[] { "1 Maintenance", "2 Training" }, new FindAllCauseQuery().Execute().Select(c => c.CauseId + " " + c.CauseName));
             Assert.Equal("4 Accepted", new FindAllAcceptancesQuery().Execute().Select(a => a.AcceptanceId + " " + a.AcceptanceText).Single());
@@ -38,8 +38,8 @@ namespace EnterpriseApplications.Tests.LorreLor
         [Fact]
         public void SeveritiesComeHighMediumLowThenOthersOrByIdInTheFullList()
         {
-            TestApplication.Fill("vw_liste_severity", Of("severity_id", 1, "severity_description", "Low"), Of("severity_id", 2, "severity_description", "Critical"),
-                Of("severity_id", 3, "severity_description", "High"), Of("severity_id", 4), Of("severity_id", 5, "severity_description", " MEDIUM "));
+            TestApplication.Fill("vw_liste_severity", Row("severity_id", 1, "severity_description", "Low"), Row("severity_id", 2, "severity_description", "Critical"),
+                Row("severity_id", 3, "severity_description", "High"), Row("severity_id", 4), Row("severity_id", 5, "severity_description", " MEDIUM "));
 
             Assert.Equal(new[] { 3, 5, 1, 2, 4 }, new FindAllSeverityQuery().Execute().Select(s => s.SeverityId));
             Assert.Equal(new[] { "Low", "Critical", "High", null, " MEDIUM " }, new FindAllSeveritiesQuery().Execute().Select(s => s.SeverityName));
@@ -51,10 +51,10 @@ namespace EnterpriseApplications.Tests.LorreLor
         public void ReportTypesAreTheActiveOnesBySortOrderThenName(bool onlyShipclient, string expected)
         {
             TestApplication.Fill("vw_report_types",
-                Of("type_id", 1, "report_type", "SIRE", "reporttypesortorder", 2, "ActiveInShipClient", true, "active", true),
-                Of("type_id", 2, "report_type", "PSC", "reporttypesortorder", 1, "ActiveInShipClient", false, "active", true),
-                Of("type_id", 3, "report_type", "Audit", "reporttypesortorder", 1, "ActiveInShipClient", true, "active", true),
-                Of("type_id", 4, "report_type", "Old", "reporttypesortorder", 0, "ActiveInShipClient", true, "active", false));
+                Row("type_id", 1, "report_type", "SIRE", "reporttypesortorder", 2, "ActiveInShipClient", true, "active", true),
+                Row("type_id", 2, "report_type", "PSC", "reporttypesortorder", 1, "ActiveInShipClient", false, "active", true),
+                Row("type_id", 3, "report_type", "Audit", "reporttypesortorder", 1, "ActiveInShipClient", true, "active", true),
+                Row("type_id", 4, "report_type", "Old", "reporttypesortorder", 0, "ActiveInShipClient", true, "active", false));
 
             var types = new FindAllReportTypesQuery { ShowOnlyShipclientReports = onlyShipclient }.Execute();
 
@@ -65,8 +65,8 @@ namespace EnterpriseApplications.Tests.LorreLor
         public void TemplatesAreOnlyTheActiveOnesWhenAskedAndAnEmptyTemplateWhenThereIsNone()
         {
             TestApplication.Fill("vw_liste_templates",
-                Of("template_id", 1, "questiontemplate_reference_id", 11, "template", "VIQ 7", "report_type_id", 1, "UseAsStandaloneType", true, "StandaloneTypeCategoryId", 2, "active", true),
-                Of("template_id", 2, "questiontemplate_reference_id", 12, "template", "VIQ 6", "report_type_id", 1, "active", false));
+                Row("template_id", 1, "questiontemplate_reference_id", 11, "template", "VIQ 7", "report_type_id", 1, "UseAsStandaloneType", true, "StandaloneTypeCategoryId", 2, "active", true),
+                Row("template_id", 2, "questiontemplate_reference_id", 12, "template", "VIQ 6", "report_type_id", 1, "active", false));
 
             Assert.Equal(new[] { "VIQ 6", "VIQ 7" }, new FindAllTemplatesQuery().Execute().Select(t => t.TemplateName));
             var active = new FindAllTemplatesQuery { ReturnOnlyActiveTemplates = true }.Execute().Single();
@@ -79,8 +79,8 @@ namespace EnterpriseApplications.Tests.LorreLor
         [Fact]
         public void ResponsiblesAreTheActiveOnesOptionallyByUserName()
         {
-            TestApplication.Fill("vw_liste_responsible", Of("responsible_id", 2, "Responsible", "O'Neil", "active", true),
-                Of("responsible_id", 1, "Responsible", "Smith", "active", true), Of("responsible_id", 3, "Responsible", "Gone", "active", false));
+            TestApplication.Fill("vw_liste_responsible", Row("responsible_id", 2, "Responsible", "O'Neil", "active", true),
+                Row("responsible_id", 1, "Responsible", "Smith", "active", true), Row("responsible_id", 3, "Responsible", "Gone", "active", false));
 
             Assert.Equal(new[] { "1 Smith", "2 O'Neil" }, new FindAllResponsiblesQuery().Execute().Select(p => p.PersonId + " " + p.PersonName));
             Assert.Equal(2, new FindAllResponsiblesQuery { UserName = "O'Neil" }.Execute().Single().PersonId);
@@ -90,8 +90,8 @@ namespace EnterpriseApplications.Tests.LorreLor
         [Fact]
         public void VirtualFoldersAreTheChildrenOfTheGivenParentOptionallyByName()
         {
-            TestApplication.Fill("vw_virtual_document_directories", Of("VirtualDirectoryId", 1, "VirtualDirectoryName", "Ships"),
-                Of("VirtualDirectoryId", 2, "ParentDirectoryId", 1, "VirtualDirectoryName", "Tanker"), Of("VirtualDirectoryId", 3, "ParentDirectoryId", 1, "VirtualDirectoryName", "Bulk"));
+            TestApplication.Fill("vw_virtual_document_directories", Row("VirtualDirectoryId", 1, "VirtualDirectoryName", "Ships"),
+                Row("VirtualDirectoryId", 2, "ParentDirectoryId", 1, "VirtualDirectoryName", "Tanker"), Row("VirtualDirectoryId", 3, "ParentDirectoryId", 1, "VirtualDirectoryName", "Bulk"));
 
             Assert.Equal("1 - Ships", new FindAllVirtualFoldersQuery().Execute().Select(f => f.Id + " " + f.ParentId + "- " + f.Name).Single());
             Assert.Equal(new[] { "Bulk", "Tanker" }, new FindAllVirtualFoldersQuery { ParentFolderId = 1 }.Execute().Select(f => f.Name));

@@ -2,7 +2,7 @@ using LorreLor.DisconnectedSystem.Entities;
 using LorreLor.Mappers;
 using LorreLor.Queries;
 using Xunit;
-using static EnterpriseApplications.Tests.LorreLor.QueryRows;
+using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 
 namespace EnterpriseApplications.Tests.LorreLor
 {
@@ -13,16 +13,16 @@ namespace EnterpriseApplications.Tests.LorreLor
     {
         private static void FillRecords()
         {
-            TestApplication.Fill("vw_ships", Of("lrn", "9123456", "ship_name", "Nordic Star", "ship_type", "Tanker", "ship_manager", "Blue Seas", "ship_mgr_id", 8));
-            TestApplication.Fill("vw_liste_insp_status", Of("status_id", 3, "status", "Approved"));
-            TestApplication.Fill("vw_liste_templates", Of("template_id", 5, "questiontemplate_reference_id", 50, "template", "VIQ 7", "report_type_id", 2, "UseAsStandaloneType", true, "StandaloneTypeCategoryId", 4));
-            TestApplication.Fill("vw_report_types", Of("type_id", 2, "report_type", "SIRE", "reporttypesortorder", 1, "singleobservationreport", true));
-            TestApplication.Fill("vw_liste_oil_majors", Of("company_id", 7, "company_name", "PetroOne"));
-            TestApplication.Fill("vw_liste_psc_organisations", Of("psc_org_id", 9, "psc_org_name", "Paris MOU"));
-            TestApplication.Fill("vw_liste_psc_authorities", Of("psc_auth_id", 4, "psc_auth_name", "Hamburg PSC", "psc_org_id", 9));
-            TestApplication.Fill("vw_liste_inspectors", Of("Inspector_ID", 6, "Name", "Berg, Anna"));
-            TestApplication.Fill("vw_liste_crew", Of("CREW_ID", 21, "Name", "Master Moe"), Of("CREW_ID", 22, "Name", "Chief Mate"), Of("CREW_ID", 23, "Name", "Second Mate"),
-                Of("CREW_ID", 24, "Name", "Chief Engineer"), Of("CREW_ID", 25, "Name", "Superintendent"));
+            TestApplication.Fill("vw_ships", Row("lrn", "9123456", "ship_name", "Nordic Star", "ship_type", "Tanker", "ship_manager", "Blue Seas", "ship_mgr_id", 8));
+            TestApplication.Fill("vw_liste_insp_status", Row("status_id", 3, "status", "Approved"));
+            TestApplication.Fill("vw_liste_templates", Row("template_id", 5, "questiontemplate_reference_id", 50, "template", "VIQ 7", "report_type_id", 2, "UseAsStandaloneType", true, "StandaloneTypeCategoryId", 4));
+            TestApplication.Fill("vw_report_types", Row("type_id", 2, "report_type", "SIRE", "reporttypesortorder", 1, "singleobservationreport", true));
+            TestApplication.Fill("vw_liste_oil_majors", Row("company_id", 7, "company_name", "PetroOne"));
+            TestApplication.Fill("vw_liste_psc_organisations", Row("psc_org_id", 9, "psc_org_name", "Paris MOU"));
+            TestApplication.Fill("vw_liste_psc_authorities", Row("psc_auth_id", 4, "psc_auth_name", "Hamburg PSC", "psc_org_id", 9));
+            TestApplication.Fill("vw_liste_inspectors", Row("Inspector_ID", 6, "Name", "Berg, Anna"));
+            TestApplication.Fill("vw_liste_crew", Row("CREW_ID", 21, "Name", "Master Moe"), Row("CREW_ID", 22, "Name", "Chief Mate"), Row("CREW_ID", 23, "Name", "Second Mate"),
+                Row("CREW_ID", 24, "Name", "Chief Engineer"), Row("CREW_ID", 25, "Name", "Superintendent"));
         }
 
         [Fact]

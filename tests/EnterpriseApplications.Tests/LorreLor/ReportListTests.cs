@@ -5,7 +5,7 @@ using LorreLor.DataTypes;
 using LorreLor.Helpers;
 using LorreLor.Queries;
 using Xunit;
-using static EnterpriseApplications.Tests.LorreLor.QueryRows;
+using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 
 namespace EnterpriseApplications.Tests.LorreLor
 {
@@ -16,20 +16,20 @@ namespace EnterpriseApplications.Tests.LorreLor
     {
         private static void FillReports()
         {
-            TestApplication.Fill("vw_report_types", Of("type_id", 171, "report_type", "SIRE", "singleobservationreport", true), Of("type_id", 172, "report_type", "PSC"));
+            TestApplication.Fill("vw_report_types", Row("type_id", 171, "report_type", "SIRE", "singleobservationreport", true), Row("type_id", 172, "report_type", "PSC"));
             TestApplication.Fill("vw_reports",
-                Of("report_id", 101, "lrn", "9123456", "ship_name", "Nordic Star", "Report_Type_ID", 171, "inspection_date", new DateTime(2026, 3, 1, 10, 0, 0),
+                Row("report_id", 101, "lrn", "9123456", "ship_name", "Nordic Star", "Report_Type_ID", 171, "inspection_date", new DateTime(2026, 3, 1, 10, 0, 0),
                    "inspection_port", "Rotterdam", "status", "In Process", "inspection_cost", 4711, "non_closed_fup", 1, "IsArchived", false, "ReviewNeeded", false),
-                Of("report_id", 102, "lrn", "9234567", "ship_name", "Baltic Sun", "Report_Type_ID", 172, "inspection_date", new DateTime(2026, 2, 1, 10, 0, 0),
+                Row("report_id", 102, "lrn", "9234567", "ship_name", "Baltic Sun", "Report_Type_ID", 172, "inspection_date", new DateTime(2026, 2, 1, 10, 0, 0),
                    "inspection_port", "Hamburg", "status", "Approved", "inspection_cost", 900, "non_closed_fup", 0, "IsArchived", false, "ReviewNeeded", true),
-                Of("report_id", 103, "lrn", "9234567", "ship_name", "Baltic Sun", "Report_Type_ID", 172, "inspection_date", new DateTime(2026, 2, 2, 8, 0, 0),
+                Row("report_id", 103, "lrn", "9234567", "ship_name", "Baltic Sun", "Report_Type_ID", 172, "inspection_date", new DateTime(2026, 2, 2, 8, 0, 0),
                    "inspection_port", "Antwerp", "status", "Invited", "IsArchived", false, "ReviewNeeded", false),
-                Of("report_id", 104, "lrn", "9123456", "ship_name", "Nordic Star", "Report_Type_ID", 172, "inspection_date", new DateTime(2025, 12, 1),
+                Row("report_id", 104, "lrn", "9123456", "ship_name", "Nordic Star", "Report_Type_ID", 172, "inspection_date", new DateTime(2025, 12, 1),
                    "inspection_port", "Rotterdam", "status", "Archived", "IsArchived", true, "ReviewNeeded", false));
             TestApplication.Fill("vw_all_observations",
-                Of("observation_id", 1, "report_id", 101, "Question_Text", "Deck clean?", "fup", true, "targetdate", new DateTime(2020, 1, 1)),
-                Of("observation_id", 2, "report_id", 102, "fup", true, "targetdate", DateTime.Now.AddYears(1)),
-                Of("observation_id", 3, "report_id", 103, "fup", true, "targetdate", new DateTime(2020, 1, 1), "close_out_date", new DateTime(2020, 2, 1)));
+                Row("observation_id", 1, "report_id", 101, "Question_Text", "Deck clean?", "fup", true, "targetdate", new DateTime(2020, 1, 1)),
+                Row("observation_id", 2, "report_id", 102, "fup", true, "targetdate", DateTime.Now.AddYears(1)),
+                Row("observation_id", 3, "report_id", 103, "fup", true, "targetdate", new DateTime(2020, 1, 1), "close_out_date", new DateTime(2020, 2, 1)));
             // The overdue states are kept for the whole process: have them worked out again for these reports.
             InspectionOverdueStatusToStatusEnumerationConverter.Init(false);
             foreach (var reportId in new[] { 101, 102, 103 })
