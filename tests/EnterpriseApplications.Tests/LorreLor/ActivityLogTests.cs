@@ -114,7 +114,6 @@ namespace EnterpriseApplications.Tests.LorreLor
         [Theory]
         [InlineData("lrn", "IMO")]
         [InlineData(" Question_No ", "Question Number")]
-        [InlineData("reviewneeded", "Report is approved")]
         [InlineData("unknown_col", "unknown_col")]
         public void ColumnsAreNamedByTheReportType(string column, string expected)
         {

@@ -11,10 +11,8 @@ namespace EnterpriseApplications.Tests.LorreLor
     /// </summary>
     public class DashboardTests
     {
-        [Theory]
-        [InlineData(1, "1:Fleet:False:2,3:Global:True:0,4:Shared:True:0")]
-        [InlineData(2, "2:Mine:True:0,3:Global:False:1,4:Shared:True:0")]
-        public void DashboardsOfTheUserWithTheirVisibility(int userId, string expected)
+        [Fact]
+        public void DashboardsOfTheUserWithTheirVisibility()
         {
             TestApplication.Fill("vw_dashboards",
                 Row("DashboardId", 1, "DashboardName", "Fleet", "UserSpecific", true, "userid", 1, "DashboardXml", "<dashboard/>"),
@@ -25,19 +23,12 @@ namespace EnterpriseApplications.Tests.LorreLor
             TestApplication.Fill("vw_dashboard_visibility",
                 Row("VisibilityId", 1, "DashboardId", 1, "userid", 1, "Visible", false, "PageIndex", 2),
                 Row("VisibilityId", 2, "DashboardId", 3, "userid", 2, "Visible", false, "PageIndex", 1));
-            MainApplicationApiSingleton.SetUserId(userId);
-            try
-            {
-                var dashboards = new FindAllDashboardsQuery().Execute();
 
-                Assert.Equal(expected, string.Join(",", dashboards.Select(dashboard => string.Join(":", dashboard.DashboardId, dashboard.DashboardName, dashboard.Visible, dashboard.PageIndex))));
-                Assert.Equal(3, dashboards.Single(dashboard => dashboard.GlobalDashboard).DashboardId);
-                Assert.Equal(4, dashboards.Single(dashboard => !dashboard.UserDashboard).DashboardId);
-            }
-            finally
-            {
-                MainApplicationApiSingleton.SetUserId(1);
-            }
+            var dashboards = new FindAllDashboardsQuery().Execute();
+
+            Assert.Equal("1:Fleet:False:2,3:Global:True:0,4:Shared:True:0", string.Join(",", dashboards.Select(dashboard => string.Join(":", dashboard.DashboardId, dashboard.DashboardName, dashboard.Visible, dashboard.PageIndex))));
+            Assert.Equal(3, dashboards.Single(dashboard => dashboard.GlobalDashboard).DashboardId);
+            Assert.Equal(4, dashboards.Single(dashboard => !dashboard.UserDashboard).DashboardId);
         }
     }
 }

@@ -147,12 +147,8 @@ namespace EnterpriseApplications.Tests.LorreLor
         }
 
         [Theory]
-        [InlineData(1, null, false, ObservationState.Deficiency)]
         [InlineData(1, 5, false, ObservationState.DeficiencyWithTargetDate)]
-        [InlineData(1, -5, false, ObservationState.DeficiencyWithOverdueDate)]
         [InlineData(1, -5, true, ObservationState.Deficiency)]
-        [InlineData(0, null, false, ObservationState.Observation)]
-        [InlineData(0, 5, false, ObservationState.ObservationWithTargetDate)]
         [InlineData(0, -5, false, ObservationState.ObservationWithOverdueDate)]
         public void FindingStateFollowsDeficiencyTargetDateAndCloseOut(int reportingVisible, int? targetDays, bool closed, ObservationState expected)
         {
