@@ -68,7 +68,7 @@ namespace LorreLor.Datastorage
                 if (arg.ToLower().StartsWith(validatorString) || arg.ToLower().StartsWith("/"+validatorString))
                 {
                     // /parametername is also possible like /shipid=2
-                    var keyvalue = arg.Split(new[] { ":", "=", " " }, StringSplitOptions.RemoveEmptyEntries);
+                    var keyvalue = arg.Split(new[] { ":", "=", " " }, 2, StringSplitOptions.RemoveEmptyEntries);
                     if (keyvalue.Length > 1)
                     {
                         return keyvalue[1];

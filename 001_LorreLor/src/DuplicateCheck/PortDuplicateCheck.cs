@@ -140,7 +140,7 @@ namespace LorreLor.DuplicateCheck
         {
             // Port texts are lower-cased and trimmed before de-duplication, so "Hamburg " and
             // "hamburg" become one entry.
-            return new FindAllReportsQuery().Execute().Select(find => find.InspectionPort.ToLower().Trim()).Distinct()
+            return new FindAllReportsQuery().Execute().Where(find => find.InspectionPort != null).Select(find => find.InspectionPort.ToLower().Trim()).Distinct()
                 .OrderBy(order => order);
         }
 

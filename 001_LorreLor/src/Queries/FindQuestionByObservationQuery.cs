@@ -22,7 +22,7 @@ namespace LorreLor.Queries
                     QuestionId = ConvertHelper.ConvertToInteger(row["question_id"], 0)
                     , QuestionNumber = row["question_no"] as string
                     , QuestionText = row["question_text"] as string
-                    , IsChapter = IsQuestionAChapterQuestion(row["question_no"] as string)
+                    , IsChapter = new QuestionRelatedTools().IsQuestionAChapterQuestion(row["question_no"] as string)
                     , ReportingVisible = row["IsVisibleInReporting"] as bool?
                     , GeneralReferenceId = ConvertHelper.ConvertToInteger(row["Gen_Ref_ID"], 0)
                     , Answertype = row["Type"] as string
@@ -41,16 +41,6 @@ namespace LorreLor.Queries
                     QuestionText = Observation.QuestionNumber
                 };
             }
-        }
-
-        private bool IsQuestionAChapterQuestion(string questionName)
-        {
-            if (!string.IsNullOrWhiteSpace(questionName) && questionName.Contains(".") && questionName.Trim().EndsWith("0"))
-            {
-                return true;
-            }
-
-            return false;
         }
 
     }

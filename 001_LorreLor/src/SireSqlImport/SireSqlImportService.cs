@@ -164,11 +164,11 @@ namespace LorreLor.SireSqlImport
             var sqlrow =
                 update + Environment.NewLine +
                 set + Environment.NewLine+
-                inspectorcomment + Environment.NewLine+
-                ownercomment + Environment.NewLine+
-                rootcause + Environment.NewLine+
-                immediateaction + Environment.NewLine +
-                suggestedaction + Environment.NewLine +
+                inspectorcomment + "," + Environment.NewLine+
+                ownercomment + "," + Environment.NewLine+
+                rootcause + "," + Environment.NewLine+
+                immediateaction + "," + Environment.NewLine +
+                suggestedaction + "," + Environment.NewLine +
                 changedate + Environment.NewLine +
                 where + Environment.NewLine +
                 go + Environment.NewLine;

@@ -54,10 +54,6 @@ namespace LorreLor.TreeSystem
             OnTreeNodeUpdated();
         }
 
-        /// <summary>
-        /// Add sets the parent, but Insert does not, so inserted nodes return null from
-        /// GetParentNode.
-        /// </summary>
         public void Add(MyTreeNode childNode)
         {
             childNode.SetParent(this);
@@ -88,6 +84,7 @@ namespace LorreLor.TreeSystem
 
         public void Insert(int indexToInsertQuestion,MyTreeNode newNode)
         {
+            newNode.SetParent(this);
             ChildNodes.Insert(indexToInsertQuestion, newNode);
             OnChildNodesUpdated();
         }

@@ -59,7 +59,8 @@ namespace EnterpriseApplications.Tests.LorreLor
                 Assert.Contains(service.CreateInsertSqlScript(5, 1, "O''Neil said \"\"no\"\"", "", "", "", ""), insert);
                 Assert.Contains(service.CreateInsertSqlScript(5, 2, "", "reply", "", "", ""), insert);
 
-                Assert.Equal(service.CreateSqlScript(1, "O''Neil said \"\"no\"\"", "", "", "", "") + Environment.NewLine, File.ReadAllText(folder.File("update.sql")));
+                Assert.Equal(string.Join(Environment.NewLine, "UPDATE [dbo].[tbl_all_def]", "SET", "[Inspector_comment] = 'O''Neil said \"\"no\"\"',", "[Owner_comment] = '',", "[root_cause] = '',",
+                    "[immediate_action] = '',", "[suggested_action] = '',", "[ChangeDate] = GetDate()", "WHERE [observation_id]=1", "GO", "", ""), File.ReadAllText(folder.File("update.sql")));
             }
         }
     }

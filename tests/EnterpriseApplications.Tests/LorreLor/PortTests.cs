@@ -59,7 +59,8 @@ namespace EnterpriseApplications.Tests.LorreLor
                 Row("report_id", 3, "inspection_port", "rotterdam", "IsArchived", false),
                 Row("report_id", 4, "inspection_port", "At Sea", "IsArchived", false),
                 Row("report_id", 5, "inspection_port", "Antwerp anchorage", "IsArchived", false),
-                Row("report_id", 6, "inspection_port", "Nowhere", "IsArchived", false));
+                Row("report_id", 6, "inspection_port", "Nowhere", "IsArchived", false),
+                Row("report_id", 7, "IsArchived", false));
             int steps = 0;
 
             var matches = new PortDuplicateCheck().Start(() => steps++).ToList();

@@ -91,7 +91,8 @@ namespace EnterpriseApplications.Tests.LorreLor
         {
             TestApplication.Fill("vw_questions",
                 Row("question_id", 5, "template_id", 7, "question_no", "4.0", "question_text", "Navigation"),
-                Row("question_id", 6, "template_id", 7, "question_no", "4.1", "question_text", "Charts", "IsVisibleInReporting", true, "Note", "Check the charts"));
+                Row("question_id", 6, "template_id", 7, "question_no", "4.1", "question_text", "Charts", "IsVisibleInReporting", true, "Note", "Check the charts"),
+                Row("question_id", 7, "template_id", 7, "question_no", "4.10", "question_text", "Pilot"));
 
             Func<int, string, QuestionStorage> find = (templateId, number) =>
                 new FindQuestionByObservationQuery { Observation = new ObservationStorage { TemplateId = templateId, QuestionNumber = number } }.Execute();
@@ -99,6 +100,7 @@ namespace EnterpriseApplications.Tests.LorreLor
             var missing = find(8, "4.1");
 
             Assert.True(find(7, "4.0").IsChapter);
+            Assert.False(find(7, "4.10").IsChapter);
             Assert.Equal(new object[] { false, "Charts", true, "Check the charts" }, new object[] { question.IsChapter, question.QuestionText, question.ReportingVisible, question.GuidanceNotes });
             Assert.Equal(new[] { "4.1", "4.1" }, new[] { missing.QuestionNumber, missing.QuestionText });
             Assert.Equal("4", new FindChapterForThisObservationQuery { QuestionName = "4.1" }.Execute());
@@ -130,6 +132,11 @@ namespace EnterpriseApplications.Tests.LorreLor
             var custom = root.ChildNodes[2].ChildNodes.Single();
             Assert.True(custom.Question.CustomQuestion);
             Assert.Equal(new[] { "3.4 Extra check", "3.4", "Extra check" }, new[] { custom.TreeNodeText, custom.Question.QuestionNumber, custom.Question.QuestionText });
+            Assert.All(root.ChildNodes, chapter =>
+            {
+                Assert.Same(root, chapter.GetParentNode());
+                Assert.All(chapter.ChildNodes, node => Assert.Same(chapter, node.GetParentNode()));
+            });
         }
 
         [Fact]

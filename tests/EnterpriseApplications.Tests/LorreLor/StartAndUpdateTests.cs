@@ -62,6 +62,22 @@ namespace EnterpriseApplications.Tests.LorreLor
             }
         }
 
+        [Fact]
+        public void AModuleNamedOnTheCommandLineIsFoundWhenItsPathHoldsASpace()
+        {
+            using (var folder = new TempFolder())
+            {
+                var module = folder.File("my tools/UpdateModule.exe");
+                Directory.CreateDirectory(Path.GetDirectoryName(module));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "UpdateModule.exe"), module);
+
+                var output = RunExample("1", folder.Path, "/updatemodule=" + module)[0];
+
+                Assert.Contains("update module: /justcheck", output);
+                Assert.Contains("Store: " + folder.Path, output);
+            }
+        }
+
         [Theory]
         [InlineData("1", "")]
         [InlineData("0", "/IgnoreUpdates")]
