@@ -11,23 +11,15 @@ namespace System.Windows
 
     public enum MessageBoxImage
     {
-        None = 0,
         Hand = 16,
         Error = 16
     }
 
-    public enum MessageBoxResult
-    {
-        None = 0,
-        OK = 1
-    }
-
     public static class MessageBox
     {
-        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
+        public static void Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
         {
             Console.Error.WriteLine(caption + ": " + messageBoxText);
-            return MessageBoxResult.OK;
         }
     }
 }

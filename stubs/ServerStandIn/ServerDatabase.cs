@@ -56,6 +56,19 @@ namespace ServerStandIn
         }
 
         /// <summary>
+        /// Writes the row's values of the columns onto the view's row with the same key; the other
+        /// columns keep theirs.
+        /// </summary>
+        public void Update(DataRow row, IEnumerable<string> columns)
+        {
+            var key = row.Table.PrimaryKey[0];
+            var names = columns.ToList();
+            Execute(string.Format("UPDATE {0} SET {1} WHERE [{2}]=@p{3}", row.Table.TableName,
+                string.Join(", ", names.Select((column, i) => "[" + column + "]=@p" + i)), key.ColumnName, names.Count),
+                names.Select(column => row[column]).Concat(new[] { row[key] }).ToArray());
+        }
+
+        /// <summary>
         /// Runs one statement whose values are the parameters @p0, @p1, ...; returns the first
         /// value of the first row, if any.
         /// </summary>

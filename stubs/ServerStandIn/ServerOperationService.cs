@@ -4,8 +4,10 @@
 // response codes the synchronization engine expects, and keeps uploaded files in a folder.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using LorreLor.DisconnectedSystem.Entities.DocumentManagement;
 using LorreLor.DisconnectedSystem.Model;
 using LorreLor.DisconnectedSystem.ServerResponses;
@@ -18,6 +20,9 @@ namespace ServerStandIn
 {
     public class ServerOperationService : IServerOperationService
     {
+        // Written by the report mapper with the values of a new row; the client does not send them.
+        private static readonly string[] NewReportColumns = { "ShowAllObservations", "changedate", "deletedate", "IsSpezial", "HasArchive", "IsArchived" };
+
         private readonly ServerDatabase _database;
         private readonly string _fileFolder;
         private readonly string _localCacheFolder;
@@ -33,12 +38,13 @@ namespace ServerStandIn
         }
 
         /// <summary>
-        /// Inserts a newly created report under a new id, otherwise replaces the row of the report;
-        /// refuses a second report of the same ship, type, date and port.
+        /// Inserts a newly created report under a new id, otherwise writes what the client sends onto
+        /// the row of the report; refuses a second report of the same ship, type, date and port.
         /// </summary>
         public ReportServerResponse SaveReportToServer(ReportStorage report)
         {
             var table = ServerDatabase.Views.Tables["vw_reports"];
+            var sent = Written(table);
             var row = ReportMapper.MapToReportRow(report, table);
             int serverId = report.NewlyCreatedInspection ? NextId("vw_reports", "report_id") : report.ReportId;
             var sameReports = _database.Execute("SELECT COUNT(*) FROM vw_reports WHERE lrn=@p0 AND Report_Type_ID=@p1 AND inspection_date=@p2 AND inspection_port=@p3 AND report_id<>@p4",
@@ -47,14 +53,14 @@ namespace ServerStandIn
                 return new ReportServerResponse { ServerReturnCode = ServerResponseCode.SameReportExists };
 
             row["report_id"] = serverId;
-            table.Rows.Add(row);
-            _database.Storage.UpdateTable(table);
+            Store(row, report.NewlyCreatedInspection, sent.Except(NewReportColumns));
             return new ReportServerResponse { ServerId = serverId, ServerReturnCode = ServerResponseCode.Success };
         }
 
         /// <summary>
-        /// Inserts a newly created finding under a new id, written back into the finding, otherwise
-        /// replaces its row; the finding's report must exist.
+        /// Inserts a newly created finding under a new id, written back into the finding, which is
+        /// then no longer new, otherwise writes what the client sends onto its row; the finding's
+        /// report must exist. The columns the view takes from the report come from its row.
         /// </summary>
         public ServerResponseCode SaveObservationToServer(ObservationStorage observation)
         {
@@ -64,8 +70,12 @@ namespace ServerStandIn
             if (observation.NewlyCreatedObservation)
                 observation.ObservationId = NextId("vw_all_observations", "observation_id");
             var table = ServerDatabase.Views.Tables["vw_all_observations"];
-            table.Rows.Add(ReportMapper.MapToObservationRow(observation, table));
-            _database.Storage.UpdateTable(table);
+            var sent = Written(table);
+            Store(ReportMapper.MapToObservationRow(observation, table), observation.NewlyCreatedObservation, sent);
+            _database.Execute("UPDATE vw_all_observations SET (Report_Type_ID, lrn, Ship_Name, Inspection_Date, Inspection_port) = " +
+                "(SELECT Report_Type_ID, lrn, ship_name, inspection_date, inspection_port FROM vw_reports WHERE report_id=@p0), QuestionNo=question_no WHERE observation_id=@p1",
+                observation.ReportId, observation.ObservationId);
+            observation.NewlyCreatedObservation = false;
             return ServerResponseCode.Success;
         }
 
@@ -165,6 +175,30 @@ namespace ServerStandIn
             if (!string.IsNullOrEmpty(document.Diskfilename) && File.Exists(cached))
                 File.Move(cached, Path.Combine(_localCacheFolder, document.CloudId));
             document.Diskfilename = document.CloudId;
+        }
+
+        /// <summary>
+        /// The names of the columns written into the table's rows from now on.
+        /// </summary>
+        private static HashSet<string> Written(DataTable table)
+        {
+            var columns = new HashSet<string>();
+            table.ColumnChanged += (sender, change) => columns.Add(change.Column.ColumnName);
+            return columns;
+        }
+
+        /// <summary>
+        /// Adds a new row whole; of an existing one only the columns the client sent are written.
+        /// </summary>
+        private void Store(DataRow row, bool isNew, IEnumerable<string> sentColumns)
+        {
+            if (isNew)
+            {
+                row.Table.Rows.Add(row);
+                _database.Storage.UpdateTable(row.Table);
+            }
+            else
+                _database.Update(row, sentColumns);
         }
 
         private int NextId(string view, string keyColumn)

@@ -113,5 +113,25 @@ namespace EnterpriseApplications.Tests.LorreLor
                 Assert.Equal("Bremen", ServerRow("vw_reports", "report_id=" + secondId)["inspection_port"]);
             }
         }
+
+        [Fact]
+        public void QuickFillerReportUploadedTwiceKeepsOneCopyOfItsFinding()
+        {
+            TestApplication.Fill("vw_reports");
+            TestApplication.Fill("vw_all_observations");
+            using (var folder = new TempFolder())
+            {
+                var quickFiller = new QuickFillerSystem(Logger);
+                quickFiller.SetFileName(folder.File("report.qfr"));
+                var finding = new ObservationStorage { QuestionNumber = "1.1", InspectorComment = "leak" };
+                quickFiller.StoreObservation(ref finding);
+                int reportId;
+                quickFiller.SaveToServer(new Controller(), TestApplication.Instance.Server, out reportId);
+
+                Assert.Equal(string.Empty, quickFiller.SaveToServer(new Controller(), TestApplication.Instance.Server, out reportId));
+
+                Assert.Equal(1, TestApplication.Instance.Cache.read(null, "vw_all_observations", null, "report_id=" + reportId).Rows.Count);
+            }
+        }
     }
 }

@@ -144,6 +144,21 @@ namespace EnterpriseApplications.Tests.LorreLor
         }
 
         [Fact]
+        public void FindingSynchronizedOntoAServerReportIsFoundAsARepetition()
+        {
+            var report = Report(6, "server");
+            report["ship_name"] = "Aurora";
+            TestApplication.Fill("vw_reports", report);
+            _store.SaveObservation(new ObservationStorage { ReportId = 6, TemplateId = 4, QuestionNumber = "1.1", InspectorComment = "leak" }, null);
+
+            Assert.Equal(string.Empty, _store.Synchronize(new Controller()));
+
+            var repetition = new FindRepetitionsByQuestionNumberQuery { QuestionNumber = "1.1", Template = 4, ReportId = 8, Imo = "9123456" }.Execute().Single();
+            Assert.Equal(new object[] { "Aurora", InspectionDate, "Hamburg", true, "leak" },
+                new object[] { repetition.VesselName, repetition.InspectionDate, repetition.InspectionPort, repetition.RepetitionOnSameVessel, repetition.InspectorComment });
+        }
+
+        [Fact]
         public void EditedServerReportIsMergedWithTheServersChange()
         {
             TestApplication.Fill("vw_reports", Report(7, "base"));
