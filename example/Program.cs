@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using LorreLor.Datastorage;
 using LorreLor.Queries;
 using LorreLor.UpdateSystem;
@@ -17,7 +18,8 @@ namespace Example
     {
         public static void Main(string[] args)
         {
-            var folder = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "enterprise-example-" + Guid.NewGuid().ToString("N"));
+            var folder = Array.Find(args, arg => !Regex.IsMatch(arg, @"^/\w+([=:]|$)") && !arg.Equals("ignoreUpdates", StringComparison.OrdinalIgnoreCase))
+                ?? Path.Combine(Path.GetTempPath(), "enterprise-example-" + Guid.NewGuid().ToString("N"));
             // The main application's start: its version, then the update check with the update module
             // beside it (or the one named by /updatemodule=<file>); the restart after an update passes
             // ignoreUpdates.

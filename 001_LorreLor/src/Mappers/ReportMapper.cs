@@ -261,7 +261,7 @@ namespace LorreLor.Mappers
             dataRow["gen_ref_text"] = observationStorage.GeneralReferenceName;
             dataRow["inspector_comment"] = observationStorage.InspectorComment;
             dataRow["owner_comment"] = observationStorage.OwnerComment;
-            dataRow["reporting_visible"] = observationStorage.ReportingVisible;
+            dataRow["reporting_visible"] = observationStorage.ReportingVisible == -1 ? (object)DBNull.Value : observationStorage.ReportingVisible;
             dataRow["close_out_date"] = ConvertToDb(observationStorage.CloseOutDate);
             dataRow["targetdate"] = ConvertToDb(observationStorage.TargetDate);
             dataRow["responsible_id"] = observationStorage.ResponsibleId;

@@ -215,8 +215,9 @@ namespace TaskPlanerLib.DAL
 
             var ds = task.ConvertToDataSet();
             // IsDirty stays true when the call fails, so the task is resent on the next commit.
-            task.IsDirty = !_sqlAccess.ExecuteStoredProcedure(ref ds);
+            var isStored = _sqlAccess.ExecuteStoredProcedure(ref ds);
             task.TaskId = ReceiveNewId(ds);
+            task.IsDirty = !isStored;
             return task.TaskId != 0;
         }
 

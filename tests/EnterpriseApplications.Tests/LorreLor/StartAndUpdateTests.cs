@@ -62,6 +62,15 @@ namespace EnterpriseApplications.Tests.LorreLor
             }
         }
 
+        [Fact]
+        public void TheRestartAfterAnUpdateTakesNotItsFlagForTheFolder()
+        {
+            using (var folder = new TempFolder())
+            {
+                Assert.Contains("Store: " + folder.Path, RunExample("0", "ignoreUpdates", folder.Path)[0]);
+            }
+        }
+
         [Theory]
         [InlineData("1", "")]
         [InlineData("0", "/IgnoreUpdates")]

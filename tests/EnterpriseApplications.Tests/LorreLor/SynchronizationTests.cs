@@ -94,6 +94,7 @@ namespace EnterpriseApplications.Tests.LorreLor
             findings = Read("vw_all_observations");
             _store.MergeObservations(ref findings);
             Assert.Equal(new[] { "changed", "new finding" }, findings.Rows.Cast<DataRow>().Select(row => (string)row["inspector_comment"]).OrderBy(text => text));
+            Assert.Equal(DBNull.Value, findings.Rows.Cast<DataRow>().Single(row => (string)row["inspector_comment"] == "new finding")["reporting_visible"]);
 
             var crew = Read("vw_liste_crew");
             _store.MergeCrewMembers(ref crew);
@@ -128,7 +129,8 @@ namespace EnterpriseApplications.Tests.LorreLor
                 Assert.NotEqual(0, serverId);
                 var row = Read("vw_reports", "report_id=" + serverId).Rows[0];
                 Assert.Equal(new object[] { "Rotterdam", "Berg, Jan", "Lund, Eva" }, new[] { "inspection_port", "master_name", "inspector_name" }.Select(column => row[column]));
-                Assert.Equal("leak", Read("vw_all_observations", "report_id=" + serverId).Rows[0]["inspector_comment"]);
+                var finding = Read("vw_all_observations", "report_id=" + serverId).Rows[0];
+                Assert.Equal(new object[] { "leak", DBNull.Value }, new[] { "inspector_comment", "reporting_visible" }.Select(column => finding[column]));
                 var uploaded = Read("vw_documentx").Rows[0];
                 Assert.Equal(serverId.ToString(), uploaded["table"]);
                 Assert.False(string.IsNullOrEmpty(uploaded["CloudId"] as string));
@@ -163,6 +165,18 @@ namespace EnterpriseApplications.Tests.LorreLor
             Assert.Equal(new object[] { "client", "Bremen" }, new[] { "comments", "inspection_port" }.Select(column => row[column]));
             Assert.Equal(new[] { 7, 7 }, controller.Ids);
             Assert.Null(_store.GetReportById(7));
+        }
+
+        [Fact]
+        public void ServerReportWithOnlyANewFindingOfflineKeepsItsId()
+        {
+            TestApplication.Fill("vw_reports", Report(8, "server"));
+            _store.SaveObservation(new ObservationStorage { ReportId = 8, InspectorComment = "new finding" }, null);
+            var controller = new Controller();
+
+            _store.Synchronize(controller);
+
+            Assert.Equal(new[] { 8, 8 }, controller.Ids);
         }
 
         [Fact]

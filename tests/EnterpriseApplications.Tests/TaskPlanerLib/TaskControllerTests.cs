@@ -39,6 +39,7 @@ namespace EnterpriseApplications.Tests.TaskPlanerLib
             Assert.True(TestApplication.Instance.Tasks.AddTask(task));
 
             Assert.Equal(8, task.TaskId);
+            Assert.False(task.IsDirty);
             Assert.Equal(new Dictionary<long, string> { { 7, "existing" }, { 8, "new" } }, Stored());
         }
 

@@ -131,7 +131,8 @@ namespace LorreLor.DisconnectedSystem.Synchronization
                     // 1. documents
                     // 2. observations
                     controller.ChangeDisconnectedReportIdsToServerReportIdAfterSynchronization(
-                        originalReportIdBeforeUpload, thisReportSyncResult.ServerId);
+                        originalReportIdBeforeUpload,
+                        thisReportSyncResult.ServerId != 0 ? thisReportSyncResult.ServerId : originalReportIdBeforeUpload);
 
                     _loggerService.Info("Report data for " + thisReport.ReportId +
                                         " successfully synchronized.");
