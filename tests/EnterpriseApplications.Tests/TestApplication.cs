@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Example;
+using LorreLor.DisconnectedSystem;
 using Xunit;
 
 // The libraries keep their wiring in static fields, so all tests share one started application
@@ -28,6 +29,19 @@ namespace EnterpriseApplications.Tests
         {
             Instance.Database.Execute("DELETE FROM " + view);
             Instance.Database.Insert(view, rows);
+        }
+    }
+
+    /// <summary>
+    /// The main application's user history: keeps the last report ids that synchronization tells it.
+    /// </summary>
+    public class UserHistoryController : IUserHistoryController
+    {
+        public int[] Ids;
+
+        public void ChangeDisconnectedReportIdsToServerReportIdAfterSynchronization(int localReportId, int serverReportId)
+        {
+            Ids = new[] { localReportId, serverReportId };
         }
     }
 }

@@ -20,15 +20,6 @@ namespace EnterpriseApplications.Tests.LorreLor
     {
         private static readonly ILog Logger = LogManager.GetLogger(typeof(QuickFillerExchangeTests));
 
-        private class Controller : IUserHistoryController
-        {
-            public int[] Ids;
-            public void ChangeDisconnectedReportIdsToServerReportIdAfterSynchronization(int localReportId, int serverReportId)
-            {
-                Ids = new[] { localReportId, serverReportId };
-            }
-        }
-
         private static DataRow ServerRow(string view, string filter)
         {
             return TestApplication.Instance.Cache.read(null, view, null, filter).Rows.Cast<DataRow>().Single();
@@ -93,7 +84,7 @@ namespace EnterpriseApplications.Tests.LorreLor
                 quickFiller.SaveReport(current);
                 var finding = new ObservationStorage { QuestionNumber = "1.1", InspectorComment = "leak" };
                 quickFiller.StoreObservation(ref finding);
-                var controller = new Controller();
+                var controller = new UserHistoryController();
                 ReportStorage uploaded;
 
                 Assert.Equal(string.Empty, quickFiller.SaveToServer(controller, TestApplication.Instance.Server, out uploaded));
@@ -126,9 +117,9 @@ namespace EnterpriseApplications.Tests.LorreLor
                 var finding = new ObservationStorage { QuestionNumber = "1.1", InspectorComment = "leak" };
                 quickFiller.StoreObservation(ref finding);
                 int reportId;
-                quickFiller.SaveToServer(new Controller(), TestApplication.Instance.Server, out reportId);
+                quickFiller.SaveToServer(new UserHistoryController(), TestApplication.Instance.Server, out reportId);
 
-                Assert.Equal(string.Empty, quickFiller.SaveToServer(new Controller(), TestApplication.Instance.Server, out reportId));
+                Assert.Equal(string.Empty, quickFiller.SaveToServer(new UserHistoryController(), TestApplication.Instance.Server, out reportId));
 
                 Assert.Equal(1, TestApplication.Instance.Cache.read(null, "vw_all_observations", null, "report_id=" + reportId).Rows.Count);
             }

@@ -35,15 +35,6 @@ namespace EnterpriseApplications.Tests.LorreLor
             _store.ChangeProtocol(false);
         }
 
-        private class Controller : IUserHistoryController
-        {
-            public int[] Ids;
-            public void ChangeDisconnectedReportIdsToServerReportIdAfterSynchronization(int localReportId, int serverReportId)
-            {
-                Ids = new[] { localReportId, serverReportId };
-            }
-        }
-
         private static Dictionary<string, object> Report(int id, string comments)
         {
             return new Dictionary<string, object>
@@ -120,7 +111,7 @@ namespace EnterpriseApplications.Tests.LorreLor
                 File.WriteAllText(folder.File("photo.jpg"), "picture");
                 var document = Document(folder.File("photo.jpg"), localId.ToString());
                 _store.SaveDocument(document);
-                var controller = new Controller();
+                var controller = new UserHistoryController();
 
                 Assert.Equal(string.Empty, _store.Synchronize(controller));
 
@@ -146,15 +137,17 @@ namespace EnterpriseApplications.Tests.LorreLor
         }
 
         [Fact]
-        public void FindingSynchronizedOntoAServerReportIsFoundAsARepetition()
+        public void FindingSynchronizedOntoAServerReportIsFoundAsARepetitionAndTheReportKeepsItsId()
         {
             var report = Report(6, "server");
             report["ship_name"] = "Aurora";
             TestApplication.Fill("vw_reports", report);
             _store.SaveObservation(new ObservationStorage { ReportId = 6, TemplateId = 4, QuestionNumber = "1.1", InspectorComment = "leak" }, null);
+            var controller = new UserHistoryController();
 
-            Assert.Equal(string.Empty, _store.Synchronize(new Controller()));
+            Assert.Equal(string.Empty, _store.Synchronize(controller));
 
+            Assert.Equal(new[] { 6, 6 }, controller.Ids);
             var repetition = new FindRepetitionsByQuestionNumberQuery { QuestionNumber = "1.1", Template = 4, ReportId = 8, Imo = "9123456" }.Execute().Single();
             Assert.Equal(new object[] { "Aurora", InspectionDate, "Hamburg", true, "leak" },
                 new object[] { repetition.VesselName, repetition.InspectionDate, repetition.InspectionPort, repetition.RepetitionOnSameVessel, repetition.InspectorComment });
@@ -169,7 +162,7 @@ namespace EnterpriseApplications.Tests.LorreLor
             _store.SaveReport(edited, new FindReportByReportIdQuery { ReportId = 7 }.Execute());
             TestApplication.Instance.Database.Execute("UPDATE vw_reports SET inspection_port=@p0 WHERE report_id=7", "Bremen");
             _store.ChangeProtocol(true);
-            var controller = new Controller();
+            var controller = new UserHistoryController();
 
             var protocol = _store.Synchronize(controller);
 
@@ -183,18 +176,6 @@ namespace EnterpriseApplications.Tests.LorreLor
         }
 
         [Fact]
-        public void ServerReportWithOnlyANewFindingOfflineKeepsItsId()
-        {
-            TestApplication.Fill("vw_reports", Report(8, "server"));
-            _store.SaveObservation(new ObservationStorage { ReportId = 8, InspectorComment = "new finding" }, null);
-            var controller = new Controller();
-
-            _store.Synchronize(controller);
-
-            Assert.Equal(new[] { 8, 8 }, controller.Ids);
-        }
-
-        [Fact]
         public void ReportRefusedByTheServerStaysLocalWithTheReason()
         {
             TestApplication.Fill("vw_ships", new Dictionary<string, object> { { "lrn", "9123456" }, { "ship_name", "Aurora" } });
@@ -202,7 +183,7 @@ namespace EnterpriseApplications.Tests.LorreLor
             TestApplication.Fill("vw_reports", Report(1, "first"));
             var second = new ReportStorage { NewlyCreatedInspection = true, Imo = "9123456", ReportTypeId = 3, InspectionDate = InspectionDate, InspectionPort = "Hamburg" };
             int localId = _store.SaveReport(second, null)[0];
-            var controller = new Controller();
+            var controller = new UserHistoryController();
 
             var protocol = _store.Synchronize(controller);
 
