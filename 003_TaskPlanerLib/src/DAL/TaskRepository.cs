@@ -42,9 +42,8 @@ namespace TaskPlanerLib.DAL
         #region public methods
 
         /// <summary>
-        /// The result reflects only the last processed item, so an earlier failure can be masked by
-        /// a later success. The queue is kept when that result is false, so a retry resends every
-        /// queued item.
+        /// The result is false when any item failed. The queue is kept then, so a retry resends the
+        /// items that are still dirty.
         /// </summary>
         public bool InternalCommit(bool doCacheUpdate)
         {
@@ -53,12 +52,12 @@ namespace TaskPlanerLib.DAL
             foreach (var item in _entitiesToApply) {
                 switch (item.Mode) {
                     case EntityMode.Create:
-                        saveResult = ExecuteCreateAction(item);
+                        saveResult &= ExecuteCreateAction(item);
                         break;
 
                     case EntityMode.Update:
                     case EntityMode.Delete:
-                        saveResult = ExecuteUpdateDeleteAction(item);
+                        saveResult &= ExecuteUpdateDeleteAction(item);
                         break;
                 }
             }
@@ -234,8 +233,8 @@ namespace TaskPlanerLib.DAL
 
             var ds = task.ConvertToDataSet();
             task.IsDirty = !_sqlAccess.ExecuteStoredProcedure(ref ds);
-            // Always reports success; failure is visible only through IsDirty remaining true.
-            return true;
+            // A failure leaves IsDirty true, so the task is resent on the next commit.
+            return !task.IsDirty;
         }
 
         private DataSet CreateMassCloseOutDataSet(long observationId)

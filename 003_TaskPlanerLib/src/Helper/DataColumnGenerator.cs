@@ -65,10 +65,9 @@ namespace TaskPlanerLib.Helper
                     systemtype = typeof(Boolean);
                     break;
 
-                // Currency, Decimal and VarNumeric map to double, so values are stored as binary
-                // floating point.
+                // Currency, Decimal and VarNumeric map to decimal, so exact values stay exact.
                 case DbType.Currency:
-                    systemtype = typeof(double);
+                    systemtype = typeof(decimal);
                     break;
 
                 case DbType.Date:
@@ -80,7 +79,7 @@ namespace TaskPlanerLib.Helper
                     break;
 
                 case DbType.Decimal:
-                    systemtype = typeof(double);
+                    systemtype = typeof(decimal);
                     break;
 
                 case DbType.Double:
@@ -138,7 +137,7 @@ namespace TaskPlanerLib.Helper
                     break;
 
                 case DbType.VarNumeric:
-                    systemtype = typeof(double);
+                    systemtype = typeof(decimal);
                     break;
 
                 case DbType.AnsiStringFixedLength:
@@ -157,9 +156,8 @@ namespace TaskPlanerLib.Helper
                     systemtype = typeof(DateTime);
                     break;
 
-                // The offset part of a DateTimeOffset has no place in DateTime.
                 case DbType.DateTimeOffset:
-                    systemtype = typeof(DateTime);
+                    systemtype = typeof(DateTimeOffset);
                     break;
             }
             return systemtype;
@@ -230,14 +228,14 @@ namespace TaskPlanerLib.Helper
         }
 
         /// <summary>
-        /// Unboxing cast: only a boxed long succeeds, so an int value or DBNull gives -1.
+        /// Convert.ToInt64 also takes other numbers and parses strings; DBNull and overflow give -1.
         /// </summary>
         public static long ConvertObjectToInt64(object o)
         {
             long returnValue;
             if (o != null) {
                 try {
-                    returnValue = (long)o;
+                    returnValue = Convert.ToInt64(o);
                 }
                 catch (Exception) {
                     returnValue = -1;
@@ -254,7 +252,7 @@ namespace TaskPlanerLib.Helper
             double returnValue;
             if (o != null) {
                 try {
-                    returnValue = (double)o;
+                    returnValue = Convert.ToDouble(o);
                 }
                 catch (Exception) {
                     returnValue = -1;

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
+using Dralerix3d.Library.Interfaces;
+using TaskPlanerLib.Controller;
 using TaskPlanerLib.DAL.Enums;
 using TaskPlanerLib.DAL.Interfaces;
 using TaskPlanerLib.Model;
@@ -120,6 +123,40 @@ namespace EnterpriseApplications.Tests.TaskPlanerLib
             tasks.Commit();
 
             Assert.Equal(new Dictionary<long, string> { { task.TaskId, "changed" } }, Stored());
+        }
+
+        /// <summary>
+        /// The server's procedures, refusing every change of one task.
+        /// </summary>
+        private class RefusingSqlAccess : ISqlAccess
+        {
+            public long RefusedTaskId;
+
+            public bool ExecuteStoredProcedure(ref DataSet parameters)
+            {
+                return Convert.ToInt64(parameters.Tables[0].Rows[0]["Task_ID"]) != RefusedTaskId && TestApplication.Instance.SqlAccess.ExecuteStoredProcedure(ref parameters);
+            }
+        }
+
+        [Fact]
+        public void RefusedChangeFailsTheCommitAndIsSentAgainOnTheNext()
+        {
+            TestApplication.Fill("vw_all_tasks", Row(1, 10, "one"), Row(2, 10, "two"));
+            var sqlAccess = new RefusingSqlAccess { RefusedTaskId = 1 };
+            var tasks = new TaskController(sqlAccess, TestApplication.Instance.Cache);
+            var first = tasks.GetTask(1);
+            var second = tasks.GetTask(2);
+            first.Description = "one changed";
+            second.Description = "two changed";
+            tasks.AddTask(first);
+            tasks.AddTask(second);
+
+            Assert.False(tasks.Commit());
+            Assert.Equal(new Dictionary<long, string> { { 1, "one" }, { 2, "two changed" } }, Stored());
+
+            sqlAccess.RefusedTaskId = 0;
+            Assert.True(tasks.Commit());
+            Assert.Equal(new Dictionary<long, string> { { 1, "one changed" }, { 2, "two changed" } }, Stored());
         }
 
         [Fact]
