@@ -56,7 +56,12 @@ namespace EBookIntegration.View
             // Every control in the panel is cast to Button; only AddReference adds to it.
             foreach (Button toDelete in flowLayoutPanel1.Controls)
                 toDelete.Click -= EventHandler;
+            var removed = new Control[flowLayoutPanel1.Controls.Count];
+            flowLayoutPanel1.Controls.CopyTo(removed, 0);
             flowLayoutPanel1.Controls.Clear();
+            // The removed buttons are disposed, so their window handles are released.
+            foreach (var button in removed)
+                button.Dispose();
         }
 
         private void AddReference(EBookReference eBookReference)
