@@ -62,7 +62,7 @@ namespace ServerStandIn
         /// then no longer new, otherwise writes what the client sends onto its row; the finding's
         /// report must exist. The columns the view takes from the report come from its row.
         /// </summary>
-        public ServerResponseCode SaveObservationToServer(ObservationStorage observation)
+        public virtual ServerResponseCode SaveObservationToServer(ObservationStorage observation)
         {
             if (Convert.ToInt32(_database.Execute("SELECT COUNT(*) FROM vw_reports WHERE report_id=@p0", observation.ReportId)) == 0)
                 return ServerResponseCode.RelatedReportNotExisting;

@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
 using Example;
 using LorreLor.DisconnectedSystem;
+using LorreLor.DisconnectedSystem.Synchronization;
+using LorreLor.Logger;
 using Xunit;
 
 // The libraries keep their wiring in static fields, so all tests share one started application
@@ -20,6 +23,14 @@ namespace EnterpriseApplications.Tests
         public static MainApplication Instance
         {
             get { return _instance ?? (_instance = new MainApplication(Folder.Path)); }
+        }
+
+        /// <summary>
+        /// Hands the offline store another server, as the example hands it its own.
+        /// </summary>
+        public static void UseServer(IServerOperationService server)
+        {
+            DisconnectedSystemFacade.Init(Path.Combine(Folder.Path, "offline"), server, LogService.GetLoggerInstance(false));
         }
 
         /// <summary>

@@ -66,12 +66,16 @@ namespace LorreLor.Cache
         {
             if (columnDataType == typeof(long)) return "INTEGER";
             if (columnDataType == typeof(int)) return "INTEGER";
+            if (columnDataType == typeof(short) || columnDataType == typeof(byte)) return "INTEGER";
             if (columnDataType == typeof(string)) return "TEXT";
             if (columnDataType == typeof(DateTime)) return "TEXT";
             if (columnDataType == typeof(bool)) return "NUMERIC";
             if (columnDataType == typeof(float)) return "REAL";
             if (columnDataType == typeof(double)) return "REAL";
             if (columnDataType == typeof(object)) return "BLOB";
+            if (columnDataType == typeof(decimal)) return "NUMERIC";
+            if (columnDataType == typeof(Guid)) return "GUID";
+            if (columnDataType == typeof(byte[])) return "BLOB";
             return columnDataType.ToString();
         }
 

@@ -165,9 +165,8 @@ namespace LorreLor.DatabaseLog
         /// </summary>
         private string CreateSpeakingTime(DateTime modificationDate)
         {
-            // UTC is used here while the caller counts days from local time, so near midnight the
-            // two can disagree on "today".
-            var now = DateTime.UtcNow;
+            // Days are counted from local time, as the caller counts them.
+            var now = DateTime.Now;
 
             var daysAgo = now.Date - modificationDate.Date;
             if (daysAgo.TotalDays > 0)

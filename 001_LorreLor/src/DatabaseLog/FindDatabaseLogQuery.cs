@@ -49,7 +49,7 @@ namespace LorreLor.DatabaseLog
                 if (lastTransactionId != dbRow["AUDIT_LOG_TRANSACTION_ID"].ConvertToInteger())
                 {
                     // A transaction whose rows were all ignored or unchanged is dropped when the
-                    // next one starts; the final transaction is never checked this way.
+                    // next one starts; those left empty by the user columns are dropped below.
                     if (logs.Any())
                     {
                         var lastLog = logs.Last();
@@ -84,8 +84,8 @@ namespace LorreLor.DatabaseLog
                 databaseLogEntity.OldValue = oldValue;
                 var newValue = translator.ConvertDbValueToReadableValue(dbRow["COL_NAME"].ConvertToString(), dbRow["NEW_VALUE_LONG"].ConvertToString());
                 databaseLogEntity.NewValue = newValue;
-                // Columns whose old and new display values match are skipped, except ModifiedBy,
-                // which is needed below to find the user name.
+                // Columns whose old and new display values match are skipped, except ModifiedBy and
+                // ModifiedById, which are needed below to find the user name and id.
                 if (newValue.Equals(oldValue) && !AlwaysAddEntity(databaseLogEntity))
                     continue;
 
@@ -116,6 +116,10 @@ namespace LorreLor.DatabaseLog
                 if (findByUserId != null)
                     databaseTransactionLog.Entities.Remove(findByUserId);
             }
+
+            // Transactions that held only the user columns, the final one included, show nothing.
+            foreach (var emptyLog in logs.Where(log => !log.Entities.Any()).ToList())
+                logs.Remove(emptyLog);
             
             return logs;
         }
@@ -169,12 +173,12 @@ namespace LorreLor.DatabaseLog
         }
 
         /// <summary>
-        /// Keeps ModifiedBy even when unchanged, because it carries the user name for the
-        /// transaction.
+        /// Keeps ModifiedBy and ModifiedById even when unchanged, because they carry the user name
+        /// and id for the transaction.
         /// </summary>
         private bool AlwaysAddEntity(DatabaseLogEntity newEntity)
         {
-            if (newEntity.ColumnField == "ModifiedBy")
+            if (newEntity.ColumnField == "ModifiedBy" || newEntity.ColumnField == "ModifiedById")
             {
                 return true;
             }

@@ -63,13 +63,13 @@ namespace LorreLor.Datastorage
             var commandLineargs = GetCommandLineArguments();
             foreach (var arg in commandLineargs)
             {
-                // This is a prefix match, so "ship" also matches "shipid=2". An argument without a
-                // value is skipped.
+                // The key left of the separator must equal the name, so "ship" does not match
+                // "shipid=2". An argument without a value is skipped.
                 if (arg.ToLower().StartsWith(validatorString) || arg.ToLower().StartsWith("/"+validatorString))
                 {
                     // /parametername is also possible like /shipid=2
                     var keyvalue = arg.Split(new[] { ":", "=", " " }, 2, StringSplitOptions.RemoveEmptyEntries);
-                    if (keyvalue.Length > 1)
+                    if (keyvalue.Length > 1 && keyvalue[0].ToLower().TrimStart('/') == validatorString)
                     {
                         return keyvalue[1];
                     }

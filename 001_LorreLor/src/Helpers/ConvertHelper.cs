@@ -51,8 +51,8 @@ namespace LorreLor.Helpers
                 // The stream is built over the same array, so this write overwrites the bytes with
                 // themselves and leaves the position at the end.
                 ms.Write(myByteArray, 0, myByteArray.Length);
+                // The stream stays open, as the image reads from it for its whole lifetime.
                 image = Image.FromStream(ms, true);
-                ms.Close();
             }
             catch (Exception)
             {

@@ -161,16 +161,22 @@ namespace LorreLor.Helpers
         }
 
         /// <summary>
-        /// These reads take no lock, while writes and the count do.
+        /// These reads take the lock, as writes and the count do.
         /// </summary>
         private static InspectionOverdueState GetOverdueState(int reportId)
         {
-            return _reportStatusDicitonary[reportId];
+            lock (LockDictionary)
+            {
+                return _reportStatusDicitonary[reportId];
+            }
         }
 
         private static bool ContainsReportId(int reportId)
         {
-            return _reportStatusDicitonary.ContainsKey(reportId);
+            lock (LockDictionary)
+            {
+                return _reportStatusDicitonary.ContainsKey(reportId);
+            }
         }
 
         private static void SetValueInDictionary(int reportId, InspectionOverdueState inspectionOverdueState)

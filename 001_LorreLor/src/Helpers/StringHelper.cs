@@ -225,12 +225,11 @@ namespace LorreLor.Helpers
                 return currentString;
             }
 
-            // Only a case-insensitive match at the end is cut. The cut also removes one more
-            // character, for example "Rotterdam port" minus "port" gives "Rotterdam", with the
-            // space gone. Math.Max keeps the length from going below zero.
+            // Only a case-insensitive match at the end is cut, together with the spaces before it,
+            // for example "Rotterdam port" minus "port" gives "Rotterdam".
             if (currentString.ToLower().EndsWith(stringToRemove.ToLower()))
             {
-                return currentString.Substring(0, Math.Max(0, (currentString.Length - 1) - stringToRemove.Length));
+                return currentString.Substring(0, currentString.Length - stringToRemove.Length).TrimEnd();
             }
 
             return currentString;

@@ -590,10 +590,8 @@ namespace LorreLor.Mappers
             document.FileInfo.ResponsibleId = ConvertHelper.ConvertToNullableInteger(dataRow["ResponsibleId"]);
             document.FileInfo.IsActive = ConvertHelper.ConvertToBoolean(dataRow["IsActive"], false);
             document.FileInfo.DocumentType = ConvertHelper.ConvertToInteger(dataRow["DocumentType"], 0);
-            // Internalid is assigned again here from "InternalId" with a default of 0. This
-            // replaces the nullable value set at the start, so a missing id ends as 0 rather than
-            // null.
-            document.Internalid = ConvertHelper.ConvertToInteger(dataRow["InternalId"], 0);
+            // Internalid is assigned again here from "InternalId"; a missing id stays null.
+            document.Internalid = ConvertHelper.ConvertToNullableInteger(dataRow["InternalId"]);
             return document;
         }
     }

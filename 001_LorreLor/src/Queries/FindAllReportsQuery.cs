@@ -55,7 +55,8 @@ namespace LorreLor.Queries
                 var ids = reports.Where(where => ReportTypeOracle.ReportTypeOracle.IsSingleObservationReport(@where.ReportTypeId)).Select(proj=>proj.ReportId);
                 string reportids = string.Join(",", ids);
 
-                var observations = Datasource.ExecuteSql("vw_all_observations", string.Format("Select report_id,[Question_Text],inspector_comment from vw_all_observations where report_id in ({0})", reportids));
+                // A page without such reports asks for nothing, as an empty IN list is no valid SQL.
+                var observations = ids.Any() ? Datasource.ExecuteSql("vw_all_observations", string.Format("Select report_id,[Question_Text],inspector_comment from vw_all_observations where report_id in ({0})", reportids)) : null;
 
                 if (observations != null)
                 {

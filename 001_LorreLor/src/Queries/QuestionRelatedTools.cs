@@ -61,7 +61,7 @@ namespace LorreLor.Queries
             {
                 return false;
             }
-            if (text.Length > 2)
+            if (text.Length > 1)
             {
                 return false;
             }
@@ -92,20 +92,19 @@ namespace LorreLor.Queries
 
             var result = fullText.Substring(questionNumber.Length);
 
-            // The dash is looked up after the number, the other marks in the whole text, so their
-            // positions are measured differently.
+            // Every mark is looked up in the text after the number.
             var positions = new List<int>()
                                 {
                                     result.IndexOf("-", StringComparison.Ordinal),
-                                    fullText.IndexOf("\\", StringComparison.Ordinal),
-                                    fullText.IndexOf("/", StringComparison.Ordinal),
-                                    fullText.IndexOf(">", StringComparison.Ordinal),
-                                    fullText.IndexOf("<", StringComparison.Ordinal)
+                                    result.IndexOf("\\", StringComparison.Ordinal),
+                                    result.IndexOf("/", StringComparison.Ordinal),
+                                    result.IndexOf(">", StringComparison.Ordinal),
+                                    result.IndexOf("<", StringComparison.Ordinal)
                                 };
-            // Five entries sorted ascending, so index 4 is the largest position, and -1 when none
-            // of the marks occur.
+            // Sorted ascending, so the first position found is the smallest one that is not -1;
+            // 0 when none of the marks occur.
             positions.Sort();
-            int firstOccurance = positions[4];
+            int firstOccurance = positions.Find(position => position >= 0);
             // Only a mark found within the first few characters is skipped, together with
             // everything before it.
             if (firstOccurance != 0 && firstOccurance <= 3)

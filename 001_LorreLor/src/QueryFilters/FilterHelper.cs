@@ -63,7 +63,6 @@ namespace LorreLor.QueryFilters
             if (!string.IsNullOrWhiteSpace(searchString))
             {
                 searchString = searchString.Replace("'", "''");
-                searchString = searchString.Replace("\"", "\"\"");
             }
 
             if (!string.IsNullOrWhiteSpace(searchString))
@@ -88,7 +87,7 @@ namespace LorreLor.QueryFilters
 
                     var filterDate = ConvertHelper.ConvertToNullableDate(searchword);
                     if (filterDate.HasValue)
-                        sqlFilterForDate = CreateFilterForDateColumn(searchword);
+                        sqlFilterForDate = StringHelper.Combine(sqlFilterForDate, CreateFilterForDateColumn(searchword), "({0}) and ({1})");
                 }
             }
             sqlFilterForText = StringHelper.Combine(sqlFilterForText, sqlFilterForNumbers, "({0}) or ({1})");

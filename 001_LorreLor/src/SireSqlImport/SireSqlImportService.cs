@@ -177,7 +177,7 @@ namespace LorreLor.SireSqlImport
 
         /// <summary>
         /// Returns an empty string for blank input or any text containing "stored local". Otherwise
-        /// it doubles single and double quotes, so O'Neil becomes O''Neil, and trims the result.
+        /// it doubles single quotes, so O'Neil becomes O''Neil, and trims the result.
         /// </summary>
         private string CleanUp(string input)
         {
@@ -192,10 +192,6 @@ namespace LorreLor.SireSqlImport
             if (input.Contains("'"))
             {
                 input = input.Replace("'", "''");
-            }
-            if (input.Contains("\""))
-            {
-                input = input.Replace("\"", "\"\"");
             }
             return input.Trim();
         }

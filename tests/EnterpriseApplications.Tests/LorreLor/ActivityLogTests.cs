@@ -50,6 +50,7 @@ namespace EnterpriseApplications.Tests.LorreLor
                 Log(3, 1, "tbl_inspections", "7", null, recent, "lastmodificationdate", "2026-01-01", "2026-01-02"),
                 Log(4, 2, "tbl_all_def", "70", "7", recent, "inspector_comment", null, "leak"),
                 Log(5, 1, "tbl_all_def", "70", "7", recent, "targetdate", null, "2026-03-01"),
+                Log(5, 1, "tbl_all_def", "70", "7", recent, "ModifiedById", "9", "9"),
                 Log(6, 3, "tbl_all_def", "71", "7", recent, "inspector_comment", "rust", null),
                 Log(7, 1, "tbl_inspections", "8", null, recent, "comments", "a", "b"));
 
@@ -68,7 +69,7 @@ namespace EnterpriseApplications.Tests.LorreLor
                 "'ben' changed 'Port of call' from 'Hamburg' to 'Rotterdam' for this report.",
                 "anna created a new report."
             }, logs.Select(beautifier.CreateShortChangeText));
-            Assert.Equal(12, logs[3].UserId);
+            Assert.Equal(new int?[] { 9, 12 }, new[] { logs[1].UserId, logs[3].UserId });
             Assert.EndsWith("5 minutes ago", beautifier.GetSpeakingDate(logs[3]));
             Assert.Equal("yesterday at 12:00", beautifier.GetSpeakingDate(logs[4]));
         }

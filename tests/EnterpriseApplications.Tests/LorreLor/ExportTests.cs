@@ -56,10 +56,10 @@ namespace EnterpriseApplications.Tests.LorreLor
 
                 var insert = File.ReadAllText(folder.File("insert.sql"));
                 Assert.Equal(2, insert.Split(new[] { "GO" + Environment.NewLine }, StringSplitOptions.None).Length - 1);
-                Assert.Contains(service.CreateInsertSqlScript(5, 1, "O''Neil said \"\"no\"\"", "", "", "", ""), insert);
+                Assert.Contains(service.CreateInsertSqlScript(5, 1, "O''Neil said \"no\"", "", "", "", ""), insert);
                 Assert.Contains(service.CreateInsertSqlScript(5, 2, "", "reply", "", "", ""), insert);
 
-                Assert.Equal(string.Join(Environment.NewLine, "UPDATE [dbo].[tbl_all_def]", "SET", "[Inspector_comment] = 'O''Neil said \"\"no\"\"',", "[Owner_comment] = '',", "[root_cause] = '',",
+                Assert.Equal(string.Join(Environment.NewLine, "UPDATE [dbo].[tbl_all_def]", "SET", "[Inspector_comment] = 'O''Neil said \"no\"',", "[Owner_comment] = '',", "[root_cause] = '',",
                     "[immediate_action] = '',", "[suggested_action] = '',", "[ChangeDate] = GetDate()", "WHERE [observation_id]=1", "GO", "", ""), File.ReadAllText(folder.File("update.sql")));
             }
         }

@@ -55,6 +55,26 @@ namespace EnterpriseApplications.Tests.LorreLor
         }
 
         [Fact]
+        public void DecimalGuidBinaryAndSmallNumberColumnsAreStoredAndReadBack()
+        {
+            using (var folder = new TempFolder())
+            {
+                var table = new DataTable("prices");
+                table.Columns.Add("price", typeof(decimal));
+                table.Columns.Add("key", typeof(Guid));
+                table.Columns.Add("picture", typeof(byte[]));
+                table.Columns.Add("count", typeof(short));
+                var key = Guid.NewGuid();
+                table.Rows.Add(12.5m, key, new byte[] { 1, 2 }, (short)3);
+                var storage = new FileStorageService(folder.Path);
+
+                storage.StoreTable(table);
+
+                Assert.Equal(new object[] { 12.5m, key, new byte[] { 1, 2 }, (short)3 }, storage.GetTable("prices").Rows[0].ItemArray);
+            }
+        }
+
+        [Fact]
         public void LatestChangedateOfAnEmptyTableIsZero()
         {
             using (var folder = new TempFolder())

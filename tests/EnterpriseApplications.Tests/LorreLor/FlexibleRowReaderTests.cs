@@ -65,6 +65,8 @@ namespace EnterpriseApplications.Tests.LorreLor
             Assert.Equal("Machinery", question.QuestionText);
             Assert.True(question.ReportingVisible);
             Assert.False(Readers[2].IsThisAMatchingColumnName("Remarks"));
+            table.Rows[0]["QUESTION_NUMBER"] = "4.05";
+            Assert.False(Import(table).IsChapter);
         }
     }
 }

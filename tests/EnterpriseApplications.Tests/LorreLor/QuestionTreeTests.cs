@@ -117,7 +117,7 @@ namespace EnterpriseApplications.Tests.LorreLor
                 Finding(12, "2.1", "Engine", false, DateTime.Today.AddDays(5)),
                 Finding(13, "1.0", "General", false),
                 Finding(14, "1.1", "Hull", true),
-                Finding(15, "3.4 Extra check", "3.4 Extra check", true));
+                Finding(15, "3.4 - Is the hatch / ramp tight", "3.4 - Is the hatch / ramp tight", true));
 
             var root = new CreateObservationTreeForThisInspectionQuery { TemplateId = 7, ReportId = 50 }.Execute();
 
@@ -131,7 +131,7 @@ namespace EnterpriseApplications.Tests.LorreLor
             Assert.Equal(ObservationState.ObservationWithTargetDate, root.ChildNodes[1].ChildNodes.Single().ObservationState);
             var custom = root.ChildNodes[2].ChildNodes.Single();
             Assert.True(custom.Question.CustomQuestion);
-            Assert.Equal(new[] { "3.4 Extra check", "3.4", "Extra check" }, new[] { custom.TreeNodeText, custom.Question.QuestionNumber, custom.Question.QuestionText });
+            Assert.Equal(new[] { "3.4 - Is the hatch / ramp tight", "3.4", "Is the hatch / ramp tight" }, new[] { custom.TreeNodeText, custom.Question.QuestionNumber, custom.Question.QuestionText });
             Assert.All(root.ChildNodes, chapter =>
             {
                 Assert.Same(root, chapter.GetParentNode());
@@ -175,6 +175,8 @@ namespace EnterpriseApplications.Tests.LorreLor
             var copy = question.Clone();
             Assert.NotSame(question, copy);
             Assert.Equal(question, copy);
+            copy.IsDeleted = true;
+            Assert.NotEqual(question, copy);
         }
     }
 }

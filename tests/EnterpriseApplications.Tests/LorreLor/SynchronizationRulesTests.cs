@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using LorreLor.DataTypes;
 using LorreLor.DisconnectedSystem.Model;
 using LorreLor.DisconnectedSystem.ServerResponses;
 using LorreLor.DisconnectedSystem.Synchronization.Helper;
@@ -60,6 +61,8 @@ namespace EnterpriseApplications.Tests.LorreLor
             Assert.True(result.IsUpdatedNeeded());
             Assert.False(new ObjectMergeHelper().PerformThreeWayMerge(ancestor, server, ancestor).IsUpdatedNeeded());
             Assert.Throws<ArgumentNullException>(() => new ObjectMergeHelper().PerformThreeWayMerge(client, null, ancestor));
+            var report = new ReportStorage { OverdueStatus = InspectionOverdueState.Overdue };
+            Assert.Equal(InspectionOverdueState.Overdue, new ObjectMergeHelper().PerformThreeWayMerge(report, report, report).ResultingObject.OverdueStatus);
         }
 
         [Fact]

@@ -7,7 +7,9 @@ using System.Linq;
 using LorreLor.DisconnectedSystem;
 using LorreLor.DisconnectedSystem.Entities.DocumentManagement;
 using LorreLor.DisconnectedSystem.Model;
+using LorreLor.DisconnectedSystem.ServerResponses;
 using LorreLor.Queries;
+using ServerStandIn;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.LorreLor
@@ -151,6 +153,40 @@ namespace EnterpriseApplications.Tests.LorreLor
             var repetition = new FindRepetitionsByQuestionNumberQuery { QuestionNumber = "1.1", Template = 4, ReportId = 8, Imo = "9123456" }.Execute().Single();
             Assert.Equal(new object[] { "Aurora", InspectionDate, "Hamburg", true, "leak" },
                 new object[] { repetition.VesselName, repetition.InspectionDate, repetition.InspectionPort, repetition.RepetitionOnSameVessel, repetition.InspectorComment });
+        }
+
+        /// <summary>
+        /// The server stand-in losing its connection while a finding is uploaded.
+        /// </summary>
+        private class ServerLosingTheConnection : ServerOperationService
+        {
+            public ServerLosingTheConnection() : base(TestApplication.Instance.Database, null, null) { }
+
+            public override ServerResponseCode SaveObservationToServer(ObservationStorage observation)
+            {
+                return ServerResponseCode.ConnectionLost;
+            }
+        }
+
+        [Fact]
+        public void FindingTheServerDidNotTakeStaysLocalForTheNextSynchronization()
+        {
+            TestApplication.Fill("vw_reports", Report(6, "server"));
+            _store.SaveObservation(new ObservationStorage { ReportId = 6, QuestionNumber = "1.1", InspectorComment = "leak" }, null);
+            TestApplication.UseServer(new ServerLosingTheConnection());
+            try
+            {
+                _store.Synchronize(new UserHistoryController());
+            }
+            finally
+            {
+                TestApplication.UseServer(TestApplication.Instance.Server);
+            }
+            Assert.Equal(0, Read("vw_all_observations").Rows.Count);
+
+            _store.Synchronize(new UserHistoryController());
+
+            Assert.Equal("leak", Read("vw_all_observations").Rows[0]["inspector_comment"]);
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace LorreLor.DisconnectedSystem.Entities
 		/// </summary>
 		protected bool Equals(QuestionStorage other)
         {
-            return CustomQuestion == other.CustomQuestion && string.Equals(QuestionNumber, other.QuestionNumber) && TemplateId == other.TemplateId && IsChapter == other.IsChapter && string.Equals(Chapter, other.Chapter) && QuestionId == other.QuestionId && string.Equals(QuestionText, other.QuestionText) && ReportingVisible == other.ReportingVisible && string.Equals(Answertype, other.Answertype) && GeneralReferenceId == other.GeneralReferenceId && string.Equals(GuidanceNotes, other.GuidanceNotes) && string.Equals(StatutoryReference, other.StatutoryReference) && string.Equals(DisplayText, other.DisplayText);
+            return CustomQuestion == other.CustomQuestion && string.Equals(QuestionNumber, other.QuestionNumber) && TemplateId == other.TemplateId && IsChapter == other.IsChapter && string.Equals(Chapter, other.Chapter) && QuestionId == other.QuestionId && string.Equals(QuestionText, other.QuestionText) && ReportingVisible == other.ReportingVisible && string.Equals(Answertype, other.Answertype) && GeneralReferenceId == other.GeneralReferenceId && string.Equals(GuidanceNotes, other.GuidanceNotes) && string.Equals(StatutoryReference, other.StatutoryReference) && string.Equals(DisplayText, other.DisplayText) && IsDeleted == other.IsDeleted;
         }
 
         public override bool Equals(object obj)

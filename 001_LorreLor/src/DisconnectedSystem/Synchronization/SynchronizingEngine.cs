@@ -153,7 +153,7 @@ namespace LorreLor.DisconnectedSystem.Synchronization
 
                     // sync all observations for this particular report
                     IEnumerable<ObservationStorage> observationsForThisReport =
-                        _virtualStorageService.GetObservationsForThisReport(thisReport.ReportId);
+                        _virtualStorageService.GetObservationsForThisReport(originalReportIdBeforeUpload);
 
                     _loggerService.Info("Synchronizing observations for report " + thisReport.ReportId);
                     foreach (var thisObservation in observationsForThisReport)
@@ -179,12 +179,12 @@ namespace LorreLor.DisconnectedSystem.Synchronization
                         {
                             _loggerService.Info("Synchronization for observation " + originalObservationId +
                                                 " completed.");
-                        }
 
-                        _loggerService.Info("Deleting local observation " + originalObservationId + "...");
-                        // delete locally
-                        _virtualStorageService.DeleteObservation(originalReportIdBeforeUpload, originalObservationId);
-                        _loggerService.Info("Local observation " + originalObservationId + " removed.");
+                            _loggerService.Info("Deleting local observation " + originalObservationId + "...");
+                            // delete locally; any other failure keeps it for a retry
+                            _virtualStorageService.DeleteObservation(originalReportIdBeforeUpload, originalObservationId);
+                            _loggerService.Info("Local observation " + originalObservationId + " removed.");
+                        }
                     }
 
                     _loggerService.Info("Checking if report " + originalReportIdBeforeUpload +

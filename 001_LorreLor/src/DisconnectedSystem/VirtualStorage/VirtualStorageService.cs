@@ -114,8 +114,8 @@ namespace LorreLor.DisconnectedSystem.VirtualStorage
         {
             var observationStorage = new ObservationStorage();
             var observationFileName = _directoryHelper.GetFullObservationFileName(reportId, observationId);
-            // Returns null when no local file exists. If the file cannot be deserialized, an empty
-            // ObservationStorage is returned instead of null, after the message box.
+            // Returns null when no local file exists, and also when the file cannot be
+            // deserialized, after the message box.
             if (!_fileHelper.IsFileExisting(observationFileName)) return null;
             try
             {
@@ -124,6 +124,7 @@ namespace LorreLor.DisconnectedSystem.VirtualStorage
             catch (System.InvalidOperationException)
             {
                 MessageBox.Show("Disconnected Observation could not be read from storage, ignoring.", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                observationStorage = null;
             }
 
             return observationStorage;

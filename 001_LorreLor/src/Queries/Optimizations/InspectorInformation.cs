@@ -23,9 +23,9 @@ namespace LorreLor.Queries.Optimizations
                 return;
             }
             this._counter++;
-            if (inspectorbInspectionDate.HasValue && InspectionDate.HasValue)
+            if (inspectorbInspectionDate.HasValue)
             {
-                if (inspectorbInspectionDate > InspectionDate)
+                if (!InspectionDate.HasValue || inspectorbInspectionDate > InspectionDate)
                 {
                     InspectionDate = inspectorbInspectionDate;
                 }

@@ -56,7 +56,7 @@ namespace LorreLor.QuestionaireImport.FlexibleRowReaders
 
         protected override void DefaultWhenNull(DisconnectedSystem.Entities.QuestionStorage question)
         {
-            question.IsChapter = question.QuestionNumber.Contains(".0") || !question.QuestionNumber.Contains(".");
+            question.IsChapter = question.QuestionNumber.EndsWith(".0") || !question.QuestionNumber.Contains(".");
         }
 
         protected override bool AlwaysApplyEvenWithoutSourceColumn()

@@ -68,10 +68,8 @@ namespace LorreLor.DisconnectedSystem.Entities.DocumentManagement
                 }
                 else
                 {
-                    using (var stream = new MemoryStream(value))
-                    {
-                        Thumbnail = new Bitmap(stream);
-                    }
+                    // The stream stays open, as the bitmap reads from it for its whole lifetime.
+                    Thumbnail = new Bitmap(new MemoryStream(value));
                 }
             }
         }
@@ -113,8 +111,8 @@ namespace LorreLor.DisconnectedSystem.Entities.DocumentManagement
             {
                 if (Thumbnail != null) ilist.Images.Add(Thumbnail);
                 // Points the item at the last image in the list, which is the thumbnail just
-                // added.
-                item.ImageIndex = ilist.Images.Count - 1;
+                // added; a document without a thumbnail gets no image.
+                item.ImageIndex = Thumbnail != null ? ilist.Images.Count - 1 : -1;
             }
 
             return item;

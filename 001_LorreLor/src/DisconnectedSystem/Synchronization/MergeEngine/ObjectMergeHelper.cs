@@ -73,8 +73,8 @@ namespace LorreLor.DisconnectedSystem.Synchronization.MergeEngine
                 if (propertyShouldBeIgnored==false)
                 {
                     var retValueThisProperty = _mergeAlgorithm.PerformThreeWayMerge(aValue, bValue, cValue);
-                    // ContinueProcessing, returned for types the algorithm does not handle,
-                    // matches no case, so the property is set to null.
+                    // ContinueProcessing, returned for types the algorithm does not handle, takes
+                    // the server value as well.
                     object retValueToUse = null;
 
                     switch (retValueThisProperty)
@@ -95,6 +95,7 @@ namespace LorreLor.DisconnectedSystem.Synchronization.MergeEngine
                             retValueToUse = bValue;
                             break;
                         case MergeResult.ConflictAndBhasChanged:
+                        case MergeResult.ContinueProcessing:
                             retValueToUse = bValue;
                             break;
                     }
