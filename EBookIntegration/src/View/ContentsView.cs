@@ -55,7 +55,7 @@ namespace EBookIntegration.View
         {
             // Every control in the panel is cast to Button; only AddReference adds to it.
             foreach (Button toDelete in flowLayoutPanel1.Controls)
-                toDelete.Click -= EventHandler;
+                toDelete.Click -= HandleReferenceButtonClick;
             var removed = new Control[flowLayoutPanel1.Controls.Count];
             flowLayoutPanel1.Controls.CopyTo(removed, 0);
             flowLayoutPanel1.Controls.Clear();
@@ -71,17 +71,17 @@ namespace EBookIntegration.View
             button.Width = Width - 50;
             button.Margin = new Padding(5, 5, 5, 5);
             button.Text = eBookReference.DisplayText;
-            // The reference travels in Tag and is read back in EventHandler.
+            // The reference travels in Tag and is read back in HandleReferenceButtonClick.
             button.Tag = eBookReference;
             button.Image = Resources.ebook_mini;
             button.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             button.Height = 50;
-            button.Click += EventHandler;
+            button.Click += HandleReferenceButtonClick;
 
             flowLayoutPanel1.Controls.Add(button);
         }
 
-        private void EventHandler(object sender, EventArgs e)
+        private void HandleReferenceButtonClick(object sender, EventArgs e)
         {
             _eBookController.ShowThisPage((EBookReference)((Button)sender).Tag);
         }
