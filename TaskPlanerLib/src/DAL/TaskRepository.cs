@@ -168,13 +168,13 @@ namespace TaskPlanerLib.DAL
         private static ITask NewTaskFromTableRow(DataRow row)
         {
             var task = new Task {
-                TaskId = SaveConverter.ConvertObjectToInt64(row["Task_ID"]),
-                Description = SaveConverter.ConvertObjectToString(row["Task_Description"]),
-                Responsible = SaveConverter.ConvertObjectToString(row["Task_Responsible"]),
-                IsDone = SaveConverter.ConvertObjectToBool(row["Task_IsDone"]),
+                TaskId = SafeConverter.ConvertObjectToInt64(row["Task_ID"]),
+                Description = SafeConverter.ConvertObjectToString(row["Task_Description"]),
+                Responsible = SafeConverter.ConvertObjectToString(row["Task_Responsible"]),
+                IsDone = SafeConverter.ConvertObjectToBool(row["Task_IsDone"]),
                 Mode = EntityMode.Update,
-                ObjectReferenceID = SaveConverter.ConvertObjectToInt64(row["Task_ObservationId"]),
-                TargetDate = SaveConverter.ConvertObjectToDateTime(row["Task_TargetDate"])
+                ObjectReferenceID = SafeConverter.ConvertObjectToInt64(row["Task_ObservationId"]),
+                TargetDate = SafeConverter.ConvertObjectToDateTime(row["Task_TargetDate"])
             };
             task.IsDirty = false;
             return task;
@@ -186,13 +186,13 @@ namespace TaskPlanerLib.DAL
         private static ITask NewTaskFromDataRow(DataRow row)
         {
             var task = new Task {
-                TaskId = SaveConverter.ConvertObjectToInt(row["Task_ID"]),
-                Description = SaveConverter.ConvertObjectToString(row["Task_Description"]),
-                Responsible = SaveConverter.ConvertObjectToString(row["Task_Responsible"]),
-                IsDone = SaveConverter.ConvertObjectToBool(row["Task_IsDone"]),
+                TaskId = SafeConverter.ConvertObjectToInt(row["Task_ID"]),
+                Description = SafeConverter.ConvertObjectToString(row["Task_Description"]),
+                Responsible = SafeConverter.ConvertObjectToString(row["Task_Responsible"]),
+                IsDone = SafeConverter.ConvertObjectToBool(row["Task_IsDone"]),
                 Mode = EntityMode.Update,
-                ObjectReferenceID = SaveConverter.ConvertObjectToInt64(row["Task_ObservationId"]),
-                TargetDate = SaveConverter.ConvertObjectToDateTime(row["Task_TargetDate"])
+                ObjectReferenceID = SafeConverter.ConvertObjectToInt64(row["Task_ObservationId"]),
+                TargetDate = SafeConverter.ConvertObjectToDateTime(row["Task_TargetDate"])
             };
             task.IsDirty = false;
             return task;
@@ -222,7 +222,7 @@ namespace TaskPlanerLib.DAL
 
         private static long ReceiveNewId(DataSet ds)
         {
-            return (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0) ? SaveConverter.ConvertObjectToInt64(ds.Tables[0].Rows[0]["Task_NewID"]) : 0;
+            return (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0) ? SafeConverter.ConvertObjectToInt64(ds.Tables[0].Rows[0]["Task_NewID"]) : 0;
         }
 
         private bool ExecuteUpdateDeleteAction(ITask task)

@@ -187,7 +187,7 @@ namespace TaskPlanerLib.Helper
     /// Conversions that never throw; failures yield sentinels: empty string, -1, false or
     /// DateTime.MinValue.
     /// </summary>
-    internal static class SaveConverter
+    internal static class SafeConverter
     {
         public static string ConvertObjectToString(object o)
         {
