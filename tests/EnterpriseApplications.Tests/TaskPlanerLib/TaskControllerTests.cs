@@ -12,7 +12,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.TaskPlanerLib
 {
     /// <summary>
-    /// T1-T6: the tasks of a finding through the example's TaskController, checked in the store
+    /// The tasks of a finding through the example's TaskController, checked in the store
     /// behind vw_all_tasks.
     /// </summary>
     public class TaskControllerTests
