@@ -10,7 +10,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.EBookIntegration
 {
     /// <summary>
-    /// E1: the e-book pages of a question, opened in the reader stand-in (which records its
+    /// The e-book pages of a question, opened in the reader stand-in (which records its
     /// command lines in the file named by EBOOK_READER_RECORD) and picked in ContentsView.
     /// </summary>
     public class EBookReferencesTests : IDisposable

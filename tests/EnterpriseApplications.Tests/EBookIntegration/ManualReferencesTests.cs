@@ -9,7 +9,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.EBookIntegration
 {
     /// <summary>
-    /// E2: the web manual of a finding (Mono's WebBrowser shows nothing, so the view's state is
+    /// The web manual of a finding (Mono's WebBrowser shows nothing, so the view's state is
     /// checked).
     /// </summary>
     public class ManualReferencesTests
