@@ -10,7 +10,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L11: the crew and inspectors handed to the offline client.
+    /// The crew and inspectors handed to the offline client.
     /// </summary>
     public class ActivePeopleTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L21: the readable activity log (FindDatabaseLogQuery, ActivityLogBeautifier, ReportTypeFieldTranslator).
+    /// The readable activity log (FindDatabaseLogQuery, ActivityLogBeautifier, ReportTypeFieldTranslator).
     /// </summary>
     public class ActivityLogTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L19: suggestions while typing (AutoSuggestionFactory, the two suggestion methods, PagingInformation).
+    /// Suggestions while typing (AutoSuggestionFactory, the two suggestion methods, PagingInformation).
     /// </summary>
     public class AutoSuggestionTests
     {

@@ -12,7 +12,7 @@ using Oracle = LorreLor.ReportTypeOracle.ReportTypeOracle;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L10: the client configuration, the report-type rules and field definitions, form errors.
+    /// The client configuration, the report-type rules and field definitions, form errors.
     /// </summary>
     public class ConfigurationTests
     {

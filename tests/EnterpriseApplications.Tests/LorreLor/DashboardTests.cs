@@ -7,7 +7,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L9: the dashboards of the singleton's user, read through the table-creation function.
+    /// The dashboards of the singleton's user, read through the table-creation function.
     /// </summary>
     public class DashboardTests
     {

@@ -8,7 +8,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L7: documents, certificates and the existence checks of the document management.
+    /// Documents, certificates and the existence checks of the document management.
     /// </summary>
     public class DocumentTests
     {

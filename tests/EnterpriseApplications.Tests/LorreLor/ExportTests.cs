@@ -11,7 +11,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L22: all reports to one XML file (ExportHelper); L23: SIRE SQL scripts (SireSqlImportService).
+    /// All reports to one XML file (ExportHelper); SIRE SQL scripts (SireSqlImportService).
     /// </summary>
     public class ExportTests
     {

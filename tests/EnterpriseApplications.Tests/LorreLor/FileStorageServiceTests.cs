@@ -8,7 +8,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L20: the local cache of server tables, FileStorageService used directly.
+    /// The local cache of server tables, FileStorageService used directly.
     /// </summary>
     public class FileStorageServiceTests
     {

@@ -7,7 +7,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L4: listing and searching findings.
+    /// Listing and searching findings.
     /// </summary>
     public class FindingQueryTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L18: questionnaire columns mapped onto questions through the four readers.
+    /// Questionnaire columns mapped onto questions through the four readers.
     /// </summary>
     public class FlexibleRowReaderTests
     {

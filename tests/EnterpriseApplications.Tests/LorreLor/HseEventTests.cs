@@ -8,7 +8,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L6: HSE events and their names written into the report list.
+    /// HSE events and their names written into the report list.
     /// </summary>
     public class HseEventTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L24: logging as the example configures log4net; L26: the connectivity check, whose answer is
+    /// Logging as the example configures log4net; the connectivity check, whose answer is
     /// a log line.
     /// </summary>
     public class LoggingTests

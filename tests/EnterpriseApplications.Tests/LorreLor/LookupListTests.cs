@@ -6,7 +6,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L1: the lookup lists of the report and finding forms.
+    /// The lookup lists of the report and finding forms.
     /// </summary>
     public class LookupListTests
     {

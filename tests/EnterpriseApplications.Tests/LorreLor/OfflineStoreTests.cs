@@ -6,7 +6,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L12: the offline store behind DisconnectedSystemFacade.
+    /// The offline store behind DisconnectedSystemFacade.
     /// </summary>
     public class OfflineStoreTests
     {

@@ -7,7 +7,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L8: port search and the matching of the ports used in reports to UN/LOCODE ports.
+    /// Port search and the matching of the ports used in reports to UN/LOCODE ports.
     /// </summary>
     public class PortTests
     {

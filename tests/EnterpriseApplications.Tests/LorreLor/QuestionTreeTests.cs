@@ -15,7 +15,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L5: the question cache, a finding's question and chapter, the finding tree and its node states.
+    /// The question cache, a finding's question and chapter, the finding tree and its node states.
     /// </summary>
     public class QuestionTreeTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L16 and L17: a server report and the base data carried to the QuickFiller, and a QuickFiller
+    /// A server report and the base data carried to the QuickFiller, and a QuickFiller
     /// report uploaded through the synchronization engine to the server stand-in.
     /// </summary>
     public class QuickFillerExchangeTests

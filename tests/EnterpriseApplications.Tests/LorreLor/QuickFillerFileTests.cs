@@ -7,7 +7,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L15: the QuickFiller report file.
+    /// The QuickFiller report file.
     /// </summary>
     public class QuickFillerFileTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L15 (rest): the QuickFiller's list of last used files and its readable report names.
+    /// The QuickFiller's list of last used files and its readable report names.
     /// </summary>
     public class QuickFillerHelperTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L27: the QuickFiller file association and settings under HKCU (Mono's file-backed registry).
+    /// The QuickFiller file association and settings under HKCU (Mono's file-backed registry).
     /// </summary>
     public class QuickFillerRegistryTests
     {

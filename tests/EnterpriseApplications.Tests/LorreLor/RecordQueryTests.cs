@@ -7,7 +7,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L2: ids to records and names.
+    /// Ids to records and names.
     /// </summary>
     public class RecordQueryTests
     {

@@ -10,7 +10,7 @@ using static EnterpriseApplications.Tests.LorreLor.ViewRows;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L3: paging and searching reports, with each report's status and overdue state.
+    /// Paging and searching reports, with each report's status and overdue state.
     /// </summary>
     public class ReportListTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L29: the readable text of each server response code.
+    /// The readable text of each server response code.
     /// </summary>
     public class ServerErrorMessageTests
     {

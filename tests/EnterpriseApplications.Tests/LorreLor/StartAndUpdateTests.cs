@@ -11,7 +11,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L25: the update module, L28: the command line and the application path; the example's start
+    /// The update module, the command line and the application path; the example's start
     /// runs in a child process, since applying an update ends the process.
     /// </summary>
     public class StartAndUpdateTests

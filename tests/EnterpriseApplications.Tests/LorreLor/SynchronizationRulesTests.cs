@@ -12,7 +12,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// The rules under L14: the three-way merge of values and objects, and the protocol texts.
+    /// The rules of synchronization: the three-way merge of values and objects, and the protocol texts.
     /// </summary>
     public class SynchronizationRulesTests
     {

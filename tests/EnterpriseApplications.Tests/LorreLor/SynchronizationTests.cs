@@ -15,7 +15,7 @@ using Xunit;
 namespace EnterpriseApplications.Tests.LorreLor
 {
     /// <summary>
-    /// L13 and L14: the offline store merged into the server's tables and synchronized with the
+    /// The offline store merged into the server's tables and synchronized with the
     /// server stand-in, through the facade as the example wires it.
     /// </summary>
     public class SynchronizationTests : IDisposable
