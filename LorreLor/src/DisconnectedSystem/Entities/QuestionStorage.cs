@@ -92,9 +92,7 @@ namespace LorreLor.DisconnectedSystem.Entities
         public QuestionStorage Clone()
         {
             var xml = SerializationHelper.Serialize(this);
-            var questionStorage = new QuestionStorage();
-            questionStorage = SerializationHelper.Deserialize(xml, questionStorage);
-            return questionStorage;
+            return SerializationHelper.Deserialize(xml, new QuestionStorage());
         } 
     }
 }

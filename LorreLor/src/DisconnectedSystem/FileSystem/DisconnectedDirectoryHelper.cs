@@ -184,15 +184,15 @@ namespace LorreLor.DisconnectedSystem.FileSystem
         {
             // Only folders named by an int are reports; anything else is left for the caller as
             // null.
-            int? newIdPart1 = ExtractReportId(reportDirectory.Name);
-            if (newIdPart1 == null)
+            int? reportId = ExtractReportId(reportDirectory.Name);
+            if (reportId == null)
             {
                 return null;
             }
 
             var report = new VirtualReportDirectoryInformation
             {
-                ReportId = newIdPart1.Value,
+                ReportId = reportId.Value,
                 FullReportDirectoryName = reportDirectory.FullName,
                 FullReportFileName = Path.Combine(reportDirectory.FullName, NameForReportFile)
             };
@@ -235,15 +235,15 @@ namespace LorreLor.DisconnectedSystem.FileSystem
 
         public DocumentManagementObject LoadDocument(int documentId)
         {
-            string fullInspectionPath = GetFullDocumentFileName(documentId);
+            string documentFileName = GetFullDocumentFileName(documentId);
 
             // Any read or parse error is written to the console and turned into a null result
             // rather than thrown.
             try
             {
-                if (File.Exists(fullInspectionPath))
+                if (File.Exists(documentFileName))
                 {
-                    return SerializationHelper.Deserialize(new DocumentManagementObject(), fullInspectionPath);
+                    return SerializationHelper.Deserialize(new DocumentManagementObject(), documentFileName);
                 }
             }
             catch (Exception e)
@@ -285,16 +285,16 @@ namespace LorreLor.DisconnectedSystem.FileSystem
             return Path.Combine(StorageRootPath, DocumentStoragePath);
         }
 
-        public string GetFullDocumentFileName(int newId)
+        public string GetFullDocumentFileName(int documentId)
         {
             // Documents use their own id folders under the document storage path, not under a
             // report.
-            return Path.Combine(Path.Combine(GetFullDocumentStoragePath(), newId.ToString()), NameForDocumentFile);
+            return Path.Combine(Path.Combine(GetFullDocumentStoragePath(), documentId.ToString()), NameForDocumentFile);
         }
 
-        public string GetFullServerDocumentFileName(int newId)
+        public string GetFullServerDocumentFileName(int documentId)
         {
-            return Path.Combine(Path.Combine(GetFullDocumentStoragePath(), newId.ToString()), NameForServerDocumentFile);
+            return Path.Combine(Path.Combine(GetFullDocumentStoragePath(), documentId.ToString()), NameForServerDocumentFile);
         }
     }
 
@@ -384,12 +384,12 @@ namespace LorreLor.DisconnectedSystem.FileSystem
             {
                 return;
             }
-            string f = fileName;
+            string currentFileName = fileName;
             for (int i = 0; i < 5; i++)
             {
                 try
                 {
-                    File.Delete(f);
+                    File.Delete(currentFileName);
 
                 }
                 catch (Exception)
@@ -400,7 +400,7 @@ namespace LorreLor.DisconnectedSystem.FileSystem
                     string newName = fileName + ".bak";
                     if (RenameFile(fileName, newName))
                     {
-                        f = newName;
+                        currentFileName = newName;
                     }
                     continue;
 

@@ -52,8 +52,7 @@ namespace LorreLor.DisconnectedSystem.Helper
             // default applies only to missing columns.
             if (_currentRow.Table.Columns.Contains(column))
             {
-                object value = _currentRow[column];
-                return value;
+                return _currentRow[column];
             }
             return defaultValue;
         }

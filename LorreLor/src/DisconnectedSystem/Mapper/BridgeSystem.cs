@@ -202,21 +202,21 @@ namespace LorreLor.DisconnectedSystem.Mapper
             var unsynchronizedDocuments = _virtualStorageService.GetAllUnsynchronizedDocuments();
             foreach (var document in unsynchronizedDocuments)
             {
-                DataRow reportRow = ReportMapper.MapToDocumentManagementRow(document, dataTable);
+                DataRow documentRow = ReportMapper.MapToDocumentManagementRow(document, dataTable);
                 if (document.NewlyCreatedDocument)
                 {
-                    dataTable.Rows.Add(reportRow);
+                    dataTable.Rows.Add(documentRow);
                     continue;
                 }
 
                 var search = dataTable.Rows.Find(document.Internalid);
                 if (search != null)
                 {
-                    search.ItemArray = reportRow.ItemArray;
+                    search.ItemArray = documentRow.ItemArray;
                 }
                 else
                 {
-                    dataTable.Rows.Add(reportRow);
+                    dataTable.Rows.Add(documentRow);
                 }
             }
         }

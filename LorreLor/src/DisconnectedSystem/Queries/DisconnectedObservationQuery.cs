@@ -35,8 +35,8 @@ namespace LorreLor.DisconnectedSystem.Queries {
                 string fileName = Path.Combine(info.FullName, _directoryHelper.NameForObservationFile);
                 if(File.Exists(fileName)) {
                     try {
-                        ObservationStorage report = SerializationHelper.Deserialize(new ObservationStorage(), fileName);
-                        returnValue.Add(report);
+                        ObservationStorage observation = SerializationHelper.Deserialize(new ObservationStorage(), fileName);
+                        returnValue.Add(observation);
                     }
                     catch(InvalidOperationException) {
                         MessageBox.Show("Disconnected Observation could not be read from storage, ignoring.", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);

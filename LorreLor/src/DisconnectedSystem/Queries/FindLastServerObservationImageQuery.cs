@@ -24,8 +24,7 @@ namespace LorreLor.DisconnectedSystem.Queries {
 
             if(File.Exists(serverObservationFileName)) {
                 try {
-                    ObservationStorage report = SerializationHelper.Deserialize(new ObservationStorage(), serverObservationFileName);
-                    return report;
+                    return SerializationHelper.Deserialize(new ObservationStorage(), serverObservationFileName);
                 }
                 catch(InvalidOperationException) {
                     MessageBox.Show("Disconnected Observation could not be read from storage, ignoring.", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);

@@ -22,8 +22,7 @@ namespace LorreLor.DisconnectedSystem.Queries {
             
             if(File.Exists(serverReportFileName)) {
                 try {
-                    ReportStorage report = SerializationHelper.Deserialize(new ReportStorage(), serverReportFileName);
-                    return report;
+                    return SerializationHelper.Deserialize(new ReportStorage(), serverReportFileName);
                 }
                 catch(InvalidOperationException) {
                     MessageBox.Show("Disconnected Report could not be read from storage, ignoring.", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);

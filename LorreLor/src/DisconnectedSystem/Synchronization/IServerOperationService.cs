@@ -32,7 +32,7 @@ namespace LorreLor.DisconnectedSystem.Synchronization
         /// <summary>
         /// Uploads the document's file and returns a string from the server.
         /// </summary>
-        string UploadFile(DocumentManagementObject currentDocumentDiskfilename);
+        string UploadFile(DocumentManagementObject currentDocument);
         void UploadDocument(DocumentManagementObject currentDocument);
         TableResult GetNewDocumentList();
 

@@ -249,15 +249,15 @@ namespace LorreLor.DisconnectedSystem.Synchronization
             {
                 // A successor that is still newly created must be uploaded first so its server id
                 // is known before this document is sent.
-                DocumentManagementObject docManager =
+                DocumentManagementObject successorDocument =
                     allDocumentsToSynchronize.FirstOrDefault(find => find.Internalid == documentManagementObject.SuccessorId);
 
-                if (docManager != null && docManager.NewlyCreatedDocument)
+                if (successorDocument != null && successorDocument.NewlyCreatedDocument)
                 {
-                    SynchronizeDocument(docManager, allDocumentsToSynchronize);
+                    SynchronizeDocument(successorDocument, allDocumentsToSynchronize);
                     // After the recursive sync, Internalid of the successor holds the server id,
                     // which is stored as the new SuccessorId.
-                    documentManagementObject.SuccessorId = docManager.Internalid;
+                    documentManagementObject.SuccessorId = successorDocument.Internalid;
 
                     var disconnectedService = new DisconnectedSystemFacade();
                     disconnectedService.SaveDocument(documentManagementObject);

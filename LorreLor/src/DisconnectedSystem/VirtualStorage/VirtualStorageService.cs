@@ -101,8 +101,8 @@ namespace LorreLor.DisconnectedSystem.VirtualStorage
 
         private void DeleteServerObservation(int reportId,int observationId)
         {
-            var fileNameOfServerReport = _directoryHelper.GetFullServerObservationFileName(reportId, observationId);
-            _fileHelper.DeleteFile(fileNameOfServerReport);
+            var fileNameOfServerObservation = _directoryHelper.GetFullServerObservationFileName(reportId, observationId);
+            _fileHelper.DeleteFile(fileNameOfServerObservation);
         }
 
         public void DeleteAllLocallyStoredData()
@@ -112,7 +112,7 @@ namespace LorreLor.DisconnectedSystem.VirtualStorage
 
         public ObservationStorage GetObservationById(int observationId, int reportId)
         {
-            var observationStorage = new ObservationStorage();
+            ObservationStorage observationStorage;
             var observationFileName = _directoryHelper.GetFullObservationFileName(reportId, observationId);
             // Returns null when no local file exists, and also when the file cannot be
             // deserialized, after the message box.
@@ -263,9 +263,9 @@ namespace LorreLor.DisconnectedSystem.VirtualStorage
                 crewMemberToSave.CrewMemberId = _primaryKeyHelper.GetNextFreeIdForThisPath(_directoryHelper.GetFullCrewMemberStoragePath());
             }
             
-            var webDirectory = _directoryHelper.GetCrewMemberLocationDirectoryForThisCrewMemberId(crewMemberToSave.CrewMemberId);
+            var locationDirectory = _directoryHelper.GetCrewMemberLocationDirectoryForThisCrewMemberId(crewMemberToSave.CrewMemberId);
             var fileName = _directoryHelper.GetFullCrewMemberFileName(crewMemberToSave.CrewMemberId);
-            _fileHelper.CreateDirectory(webDirectory);
+            _fileHelper.CreateDirectory(locationDirectory);
             File.WriteAllText(fileName, SerializationHelper.Serialize(crewMemberToSave));
             return crewMemberToSave.CrewMemberId;
         }
@@ -277,9 +277,9 @@ namespace LorreLor.DisconnectedSystem.VirtualStorage
                 inspectorToSave.InspectorId = _primaryKeyHelper.GetNextFreeIdForThisPath(_directoryHelper.GetFullInspectorStoragePath());
             }
             
-            var webDirectory = _directoryHelper.GetInspectorLocationDirectoryForThisInspectorId(inspectorToSave.InspectorId);
+            var locationDirectory = _directoryHelper.GetInspectorLocationDirectoryForThisInspectorId(inspectorToSave.InspectorId);
             var fileName = _directoryHelper.GetFullInspectorFileName(inspectorToSave.InspectorId);
-            _fileHelper.CreateDirectory(webDirectory);
+            _fileHelper.CreateDirectory(locationDirectory);
             File.WriteAllText(fileName, SerializationHelper.Serialize(inspectorToSave));
             return inspectorToSave.InspectorId;
         }
@@ -376,8 +376,7 @@ namespace LorreLor.DisconnectedSystem.VirtualStorage
             {
                 documentObjectToSave.NewlyCreatedDocument = true;
                 //calculate the next free document number
-                var documentID = _primaryKeyHelper.GetNextFreeIdForThisPath(_directoryHelper.GetFullDocumentStoragePath());
-                documentObjectToSave.Internalid = documentID;
+                documentObjectToSave.Internalid = _primaryKeyHelper.GetNextFreeIdForThisPath(_directoryHelper.GetFullDocumentStoragePath());
             }
             else
             {
@@ -459,7 +458,6 @@ namespace LorreLor.DisconnectedSystem.VirtualStorage
 
         public void DeleteDocument(int internalid)
         {
-            var documentStoragePath = _directoryHelper.GetFullDocumentStoragePath();
             var documentFileName = _directoryHelper.GetFullDocumentFileName(internalid);
             _fileHelper.DeleteFile(documentFileName);
             _fileHelper.DeleteDirectory(Path.GetDirectoryName(documentFileName));

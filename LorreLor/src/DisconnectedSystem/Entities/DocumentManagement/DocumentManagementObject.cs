@@ -97,8 +97,8 @@ namespace LorreLor.DisconnectedSystem.Entities.DocumentManagement
             {
                 // The child count is the number of comma-separated entries, for example "3,7,9"
                 // gives 3.
-                char[] need = { ',' };
-                var count = Childs.Split(need).Length;
+                char[] separators = { ',' };
+                var count = Childs.Split(separators).Length;
                 item.SubItems.Add(count.ToString());
             }
             else

@@ -9,18 +9,18 @@ namespace LorreLor.DisconnectedSystem.Entities.DocumentManagement
     /// </summary>
     public class MonitoredInfoClassBoolean
     {
-        private bool _id = false;
+        private bool _value = false;
         private bool _changed = false;
-        public bool Load 	{set {_id = value;}} 
+        public bool Load 	{set {_value = value;}} 
         public bool Value
         {
             get
             {
-                return _id;
+                return _value;
             }
             set 
             {
-                _id = value;
+                _value = value;
                 _changed = true;
             }		
         }

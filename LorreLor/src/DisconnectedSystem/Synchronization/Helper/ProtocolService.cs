@@ -114,8 +114,8 @@ namespace LorreLor.DisconnectedSystem.Synchronization.Helper  {
 
             mergeMessage = string.Empty;
 
-            // Properties whose merge result is None are left out, so only changed values are
-            // listed.
+            // Properties whose merge result is NoConflictNoChanges are left out, so only changed
+            // values are listed.
             IEnumerable<PropertyMergeResult> propertyResultList = result.PropertyResultList.Where(find => find.MergeResult != MergeResult.NoConflictNoChanges);
 
             // An update with no changed properties is treated as a new report whose values all
@@ -228,9 +228,9 @@ namespace LorreLor.DisconnectedSystem.Synchronization.Helper  {
         /// The server response code is used only for its readable message, whatever code is passed
         /// in.
         /// </summary>
-        public void AddDocumentCouldNotBeSynchronized(DocumentManagementObject document, ServerResponseCode crewImportFailed) {
+        public void AddDocumentCouldNotBeSynchronized(DocumentManagementObject document, ServerResponseCode serverResponse) {
             string errorMessage = string.Format("Error: Document {0} '{1}' could not be synchronized.", document.Internalid, document.FileInfo.Titel);
-            string reasonMessage = string.Format("Reason: {0}{1}{1}", crewImportFailed.ConvertToReadableServerErrorMessage(), Environment.NewLine);
+            string reasonMessage = string.Format("Reason: {0}{1}{1}", serverResponse.ConvertToReadableServerErrorMessage(), Environment.NewLine);
             _protocol = StringHelper.AddWithSeperator(LorreLor.Helpers.StringHelper.AddWithSeperator(_protocol, errorMessage, Environment.NewLine), reasonMessage);
             _logger.Error(errorMessage);
             _logger.Error(reasonMessage);

@@ -34,10 +34,10 @@ namespace LorreLor.DisconnectedSystem.Synchronization.MergeEngine
             ResultingObject = resultingObject;
         }
 
-        public MergeReturnValue(T currentClientObservation, bool updatedNeeded)
+        public MergeReturnValue(T resultingObject, bool updatedNeeded)
         {
             UserConfiguredUpdateNeeded = updatedNeeded;
-            ResultingObject = currentClientObservation;
+            ResultingObject = resultingObject;
             _propertyResultList = new List<PropertyMergeResult>();
         }
 

@@ -7,13 +7,13 @@ namespace LorreLor.DisconnectedSystem.Synchronization.Parts
     public class InspectorSynchronizationService : IInspectorSynchronizationService
     {
         private readonly IVirtualStorageService _virtualStorageService;
-        private readonly IServerOperationService _serverServerOperations;
+        private readonly IServerOperationService _serverOperations;
 
         public InspectorSynchronizationService(IVirtualStorageService virtualStorageService,
-            IServerOperationService serverServerOperations)
+            IServerOperationService serverOperations)
         {
             _virtualStorageService = virtualStorageService;
-            _serverServerOperations = serverServerOperations;
+            _serverOperations = serverOperations;
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace LorreLor.DisconnectedSystem.Synchronization.Parts
                 {
                     return localInspector.ServerInspectorId;
                 }
-                int serverInspectorId = _serverServerOperations.SaveInspectorToServer(localInspector);
+                int serverInspectorId = _serverOperations.SaveInspectorToServer(localInspector);
                 // A return of -1 from the server means failure. The local id is handed back with
                 // the error flag so nothing is overwritten.
                 if (serverInspectorId == -1)

@@ -70,9 +70,9 @@ namespace LorreLor.DisconnectedSystem.Synchronization.Parts.ProtocolDecorators
         }
 
 
-        public string UploadFile(DocumentManagementObject currentDocumentDiskfilename)
+        public string UploadFile(DocumentManagementObject currentDocument)
         {
-            return _service.UploadFile(currentDocumentDiskfilename);
+            return _service.UploadFile(currentDocument);
         }
 
 
