@@ -63,11 +63,11 @@ namespace LorreLor.Queries
 
                 if (questionForThisTreeNode == null)
                 {
-                    var chapterName = _chapterExtractor.ExtractQuestionNumber(observation.QuestionNumber); 
+                    var questionNumber = _chapterExtractor.ExtractQuestionNumber(observation.QuestionNumber); 
                     questionForThisTreeNode = new QuestionStorage
                     {
-                        QuestionNumber = chapterName,
-                        QuestionText = _chapterExtractor.ExtractQuestionText(observation.QuestionNumber, chapterName), 
+                        QuestionNumber = questionNumber,
+                        QuestionText = _chapterExtractor.ExtractQuestionText(observation.QuestionNumber, questionNumber), 
                         DisplayText = observation.QuestionText, 
                         Chapter = _chapterExtractor.ExtractChapter(observation.QuestionText),
                         CustomQuestion = true
@@ -176,8 +176,8 @@ namespace LorreLor.Queries
             for (foundpostion = 0; foundpostion <= chapter.ChildNodes.Count() - 1; foundpostion++)
             {
                 MyTreeNode questionnodeToCompare = chapter.ChildNodes[foundpostion];
-                int[] iExtractQuestionNumber = ExtractQuestionNumber(questionnodeToCompare.Question.QuestionNumber);
-                if (IsFirstQuestionNumberGreaterThanSecondOne(iExtractQuestionNumber, myQuestionNumber))
+                int[] questionNumberToCompare = ExtractQuestionNumber(questionnodeToCompare.Question.QuestionNumber);
+                if (IsFirstQuestionNumberGreaterThanSecondOne(questionNumberToCompare, myQuestionNumber))
                     break;
             }
             return foundpostion;
@@ -185,18 +185,17 @@ namespace LorreLor.Queries
 
         public int[] ExtractQuestionNumber(string questionText)
         {
-            var questionnumbertext = questionText;
-            if (string.IsNullOrWhiteSpace(questionnumbertext))
+            if (string.IsNullOrWhiteSpace(questionText))
                 return new int[5];
-            var questionItems = questionnumbertext.Split(new[] { "." }, 10, System.StringSplitOptions.RemoveEmptyEntries);
+            var questionItems = questionText.Split(new[] { "." }, 10, System.StringSplitOptions.RemoveEmptyEntries);
             if (!questionItems.Any())
                 return new int[5];
 
             System.Collections.Generic.List<int> retNums = new System.Collections.Generic.List<int>();
             foreach (var questionItem in questionItems)
             {
-                int num;
-                retNums.Add(int.TryParse(questionItem, out num) ? num : 0);
+                int parsedPart;
+                retNums.Add(int.TryParse(questionItem, out parsedPart) ? parsedPart : 0);
             }
             return retNums.ToArray();
         }

@@ -143,11 +143,11 @@ namespace LorreLor.Queries
                 return this.ExecuteForQuickfillerApp();
             }
 
-            var fh = new ObservationFilterHelper();
+            var filterHelper = new ObservationFilterHelper();
 
             // Turns the user's search text into a filter expression that is added to the database
             // filter below.
-            var searchFilter = fh.CreateFilter(this.UserSearchString, false);
+            var searchFilter = filterHelper.CreateFilter(this.UserSearchString, false);
 
             string observationFilter = string.Empty;
 
@@ -256,14 +256,13 @@ namespace LorreLor.Queries
 
             foreach (ObservationStorage observationStorage in observationStorages)
             {
-                ObservationStorage observationStorage1 = observationStorage;
-                var os = allQuestions.FirstOrDefault(find => find.QuestionNumber == observationStorage1.QuestionNumber);
+                var matchingQuestion = allQuestions.FirstOrDefault(find => find.QuestionNumber == observationStorage.QuestionNumber);
 
-                if (os != null)
+                if (matchingQuestion != null)
                 {
                     // Only the first matching question is removed per observation, so each
                     // question number is covered once.
-                    allQuestions.Remove(os);
+                    allQuestions.Remove(matchingQuestion);
                 }
             }
 

@@ -27,24 +27,24 @@ namespace LorreLor.Queries
 
         private int GetPosition(string severityDescription)
         {
-            string slicedString = severityDescription;
-            if (string.IsNullOrWhiteSpace(slicedString))
+            string description = severityDescription;
+            if (string.IsNullOrWhiteSpace(description))
             {
 
                 return 100;
             }
             else
             {
-                slicedString=slicedString.Trim().ToLower();
-                if (slicedString.Contains("high"))
+                description=description.Trim().ToLower();
+                if (description.Contains("high"))
                 {
                     return 0;
                 }
-                if (slicedString.Contains("medium"))
+                if (description.Contains("medium"))
                 {
                     return 1;
                 }
-                if (slicedString.Contains("low"))
+                if (description.Contains("low"))
                 {
                     return 2;
                 }

@@ -18,7 +18,7 @@ namespace LorreLor.Queries
             }
             else
             {
-                filter = string.Format(@"ParentDirectoryId is null");
+                filter = "ParentDirectoryId is null";
             }
 
             if (!string.IsNullOrWhiteSpace(FolderName))

@@ -17,7 +17,7 @@ namespace LorreLor.Queries
             {
                 var row = rows.Rows[0];
 
-                var question = new QuestionStorage()
+                return new QuestionStorage()
                 {
                     QuestionId = ConvertHelper.ConvertToInteger(row["question_id"], 0)
                     , QuestionNumber = row["question_no"] as string
@@ -29,8 +29,6 @@ namespace LorreLor.Queries
                     , GuidanceNotes = row["Note"] as string
                     , StatutoryReference = row["Stat_Ref"] as string
                 };
-
-                return question;
             }
             else
             {

@@ -15,15 +15,14 @@ namespace LorreLor.Queries
 
         public string ExtractQuestionNumber(string completeQuestionText)
         {
-            string questionNumberSource = completeQuestionText;
-            if (string.IsNullOrWhiteSpace(questionNumberSource))
+            if (string.IsNullOrWhiteSpace(completeQuestionText))
             {
                 return QuestionRelatedTools.DefaultQuestionNumber;
             }
 
             // Splits on dots, dashes and spaces into at most ten parts; anything past the ninth
             // separator stays in the last part.
-            var splitted = questionNumberSource.Split(new[] { ".", "-", " " }, 10, StringSplitOptions.RemoveEmptyEntries);
+            var splitted = completeQuestionText.Split(new[] { ".", "-", " " }, 10, StringSplitOptions.RemoveEmptyEntries);
             if (!splitted.Any())
             {
                 return DefaultQuestionNumber;
@@ -32,8 +31,8 @@ namespace LorreLor.Queries
             string result = string.Empty;
             foreach (var item in splitted)
             {
-                int outInt;
-                bool success = int.TryParse(item, out outInt);
+                int number;
+                bool success = int.TryParse(item, out number);
 
                 // Es war keine zahl, aber auch kein buchstaben. Nun endet die nummernerkennung
                 if (!success && !this.IsEnglishLetter(item))
@@ -48,7 +47,7 @@ namespace LorreLor.Queries
                 else
                 {
                     // Numbers are re-rendered, so leading zeros are lost, e.g. "05" becomes "5".
-                    result = StringHelper.AddWithSeperator(result, ConvertHelper.ConvertToString(outInt), ".");
+                    result = StringHelper.AddWithSeperator(result, ConvertHelper.ConvertToString(number), ".");
                 }                
             }
 
@@ -120,16 +119,16 @@ namespace LorreLor.Queries
             if (questionStorage == null)
             {
                 // A missing question is shown as the default number with the custom marker.
-                return "0.0 - (Custom Question)";
+                return DefaultQuestionNumber + " - (Custom Question)";
             }
 
-            string questionNumber = StringHelper.AddWithSeperator(questionStorage.QuestionNumber, questionStorage.QuestionText, " - ");
+            string displayText = StringHelper.AddWithSeperator(questionStorage.QuestionNumber, questionStorage.QuestionText, " - ");
             if (questionStorage.CustomQuestion)
             {
-                questionNumber = StringHelper.AddWithSeperator(questionNumber, @"(Custom Question)", " ");
+                displayText = StringHelper.AddWithSeperator(displayText, @"(Custom Question)", " ");
             }
 
-            return questionNumber;
+            return displayText;
         }
 
         public bool IsQuestionAChapterQuestion(string questionName)

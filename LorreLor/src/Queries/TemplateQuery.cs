@@ -17,7 +17,7 @@ namespace LorreLor.Queries
             {
                 DataRow row = table.Rows[0];
                 {
-                    var template = new Template
+                    return new Template
                     {
                         TemplateId = ConvertHelper.ConvertToInteger(row["questiontemplate_reference_id"]),
                         TemplateName = row["template"] as string,
@@ -25,7 +25,6 @@ namespace LorreLor.Queries
                         UseAsStandaloneType = ConvertHelper.ConvertToBoolean(row["UseAsStandaloneType"]),
                         StandaloneTypeCategoryId = ConvertHelper.ConvertToInteger(row["StandaloneTypeCategoryId"])
                     };
-                    return template;
                 }
             }
             return new EmptyTemplate();

@@ -25,7 +25,7 @@ namespace LorreLor.Queries.Optimizations
             List<CrewInformation> currentlyActiveCrewInformation = new List<CrewInformation>();
             foreach (DataRow row in reportsTable.Rows)
             {
-                var ship = new CrewInformation
+                var reportCrew = new CrewInformation
                 {
                     Imo = ConvertHelper.ConvertToString(row["lrn"]),
                     InspectionDate = ConvertHelper.ConvertToNullableDate(row["inspection_date"]),
@@ -36,20 +36,20 @@ namespace LorreLor.Queries.Optimizations
                     SecondOfficerId = ConvertHelper.ConvertToNullableInteger(row["2ndofficer_id"]),
                     ChiefEngineerId = ConvertHelper.ConvertToNullableInteger(row["chief_eng_id"]),
                 };
-                if (ship.ContainsData())
+                if (reportCrew.ContainsData())
                 {
-                    currentlyActiveCrewInformation.Add(ship);
+                    currentlyActiveCrewInformation.Add(reportCrew);
                 }
             }
 
-            List<CrewInformation> orderByInspectionDate = currentlyActiveCrewInformation.OrderBy(order => order.Imo).ToList();
+            List<CrewInformation> orderedByImo = currentlyActiveCrewInformation.OrderBy(order => order.Imo).ToList();
 
 
             var executiveIds = currentlyActiveCrewInformation.Where(@where => @where.ContainsCompanyRepresentative()).Select(proj => proj.CompanyRepresentativeId).Distinct().ToList();
 
             foreach (var currentShip in this._currentlyActiveShips)
             {
-                IOrderedEnumerable<CrewInformation> currentShipCrew = orderByInspectionDate.Where(find => find.Imo == currentShip.Imo).OrderByDescending(order => order.InspectionDate);
+                IOrderedEnumerable<CrewInformation> currentShipCrew = orderedByImo.Where(find => find.Imo == currentShip.Imo).OrderByDescending(order => order.InspectionDate);
 
                 PeopleInformation masterSearch = new PeopleInformation(2);
                 PeopleInformation firstOfficerSearch = new PeopleInformation(2);
@@ -75,20 +75,20 @@ namespace LorreLor.Queries.Optimizations
                 AddPersonInformationToCrewList(chiefEngineerSearch, executiveIds);
             }
 
-            var crewReports = Datasource.read("FindActiveCrewQuery", "vw_liste_crew", "", "", true);
-            for (int i = crewReports.Rows.Count - 1; i >= 0; i--)
+            var crewTable = Datasource.read("FindActiveCrewQuery", "vw_liste_crew", "", "", true);
+            for (int i = crewTable.Rows.Count - 1; i >= 0; i--)
             {
-                DataRow row = crewReports.Rows[i];
+                DataRow row = crewTable.Rows[i];
                 if (executiveIds.Contains(ConvertHelper.ConvertToInteger(row["crew_id"])) == false)
                 {
-                    crewReports.Rows.Remove(row);
+                    crewTable.Rows.Remove(row);
                 }
             }
 
-            crewReports.Columns.Remove(crewReports.Columns["rank"]);
-            crewReports.Columns.Remove(crewReports.Columns["customer_id"]);
+            crewTable.Columns.Remove(crewTable.Columns["rank"]);
+            crewTable.Columns.Remove(crewTable.Columns["customer_id"]);
 
-            return crewReports;
+            return crewTable;
         }
 
         private static void AddPersonInformationToCrewList(PeopleInformation personInformation, List<int?> completeCrewList)

@@ -64,9 +64,9 @@ namespace LorreLor.Queries.Optimizations
                 finalGroups.Add(info);
             }
             
-            var withReportOverTwoSameTypeInLastThreeYears = finalGroups.Where(find => find.GetCounter() > 1 && find.InspectionDate > DateTime.Now.AddYears(-3));
-            var withReportLessThenThreeYears = finalGroups.Where(find => find.GetCounter() == 1).Where(find => find.InspectionDate > DateTime.Now.AddYears(-2));
-            var relevantInspectors = withReportOverTwoSameTypeInLastThreeYears.Union(withReportLessThenThreeYears).Select(proj => proj.Id).ToArray();
+            var withSeveralReportsInLastThreeYears = finalGroups.Where(find => find.GetCounter() > 1 && find.InspectionDate > DateTime.Now.AddYears(-3));
+            var withOneReportInLastTwoYears = finalGroups.Where(find => find.GetCounter() == 1).Where(find => find.InspectionDate > DateTime.Now.AddYears(-2));
+            var relevantInspectors = withSeveralReportsInLastThreeYears.Union(withOneReportInLastTwoYears).Select(proj => proj.Id).ToArray();
 
             var inspectors = Datasource.read("FindActiveInspectors", "vw_liste_inspectors", "", "", true);
             for (int j = inspectors.Rows.Count - 1; j >= 0; j--)

@@ -16,18 +16,18 @@ namespace LorreLor.Queries.Optimizations
 
         public bool Finished { get; private set; }
 
-        public void IncreaseCounter(DateTime? inspectorbInspectionDate)
+        public void IncreaseCounter(DateTime? newInspectionDate)
         {
             if (Finished)
             {
                 return;
             }
             this._counter++;
-            if (inspectorbInspectionDate.HasValue)
+            if (newInspectionDate.HasValue)
             {
-                if (!InspectionDate.HasValue || inspectorbInspectionDate > InspectionDate)
+                if (!InspectionDate.HasValue || newInspectionDate > InspectionDate)
                 {
-                    InspectionDate = inspectorbInspectionDate;
+                    InspectionDate = newInspectionDate;
                 }
             }
         }
