@@ -49,8 +49,7 @@ namespace LorreLor.Cache
                 string columndefenition = string.Format("[{0}] {1} {2}", columnname, sqliteType, primaryKeySql).Trim();
                 columndefenitions = columndefenitions.AddWithSeperator(columndefenition, ", ");
             }
-            string createTableSql = string.Format("CREATE TABLE {0} ({1});", tablename, columndefenitions);
-            return createTableSql;
+            return string.Format("CREATE TABLE {0} ({1});", tablename, columndefenitions);
         }
 
         private string GetPrimaryKeySql(DataColumn column, DataTable table)
@@ -90,10 +89,10 @@ namespace LorreLor.Cache
 
         public void DropTable(string tableToDrop)
         {
-            SQLiteConnection collection = OpenConnection();
+            SQLiteConnection connection = OpenConnection();
 
-            SQLiteCommand command = collection.CreateCommand();
-            SQLiteTransaction trans = collection.BeginTransaction();
+            SQLiteCommand command = connection.CreateCommand();
+            SQLiteTransaction trans = connection.BeginTransaction();
 
             string sql = string.Format("DROP TABLE IF EXISTS {0}", tableToDrop);
             command.CommandText = sql;
@@ -103,7 +102,7 @@ namespace LorreLor.Cache
             trans.Dispose();
             command.Dispose();
 
-            collection.Close();
+            connection.Close();
 
             var backup = Path.Combine(_path, tableToDrop);
             if (File.Exists(backup))
@@ -126,8 +125,8 @@ namespace LorreLor.Cache
 
         public double GetLatestChangedate(string tableName)
         {
-            SQLiteConnection collection = OpenConnection();
-            SQLiteCommand command = collection.CreateCommand();
+            SQLiteConnection connection = OpenConnection();
+            SQLiteCommand command = connection.CreateCommand();
 
             string sql = string.Format("SELECT MAX(changedate) FROM {0}", tableName);
             command.CommandText = sql;
@@ -150,7 +149,7 @@ namespace LorreLor.Cache
 
             reader.Close();
             command.Dispose();
-            collection.Close();
+            connection.Close();
             return result;
         }
 
@@ -179,9 +178,9 @@ namespace LorreLor.Cache
             DataColumn primarykeycolumn = table.PrimaryKey[0];
             string where = string.Format("[{0}]=@parm", primarykeycolumn.ColumnName);
 
-            SQLiteConnection collection = OpenConnection();
-            SQLiteCommand command = collection.CreateCommand();
-            SQLiteTransaction trans = collection.BeginTransaction();
+            SQLiteConnection connection = OpenConnection();
+            SQLiteCommand command = connection.CreateCommand();
+            SQLiteTransaction trans = connection.BeginTransaction();
             string sql = string.Format("DELETE FROM {0} WHERE ({1});", tablename, where);
             command.CommandText = sql;
 
@@ -196,7 +195,7 @@ namespace LorreLor.Cache
             trans.Dispose();
             command.Dispose();
 
-            collection.Close();
+            connection.Close();
         }
 
         public bool CheckSchema(DataTable tableFromServer)
@@ -221,9 +220,9 @@ namespace LorreLor.Cache
                 columnparamnames = columnparamnames.AddWithSeperator("@parm" + i, ", ");
             }
 
-            SQLiteConnection collection = OpenConnection();
-            SQLiteCommand command = collection.CreateCommand();
-            SQLiteTransaction trans = collection.BeginTransaction();
+            SQLiteConnection connection = OpenConnection();
+            SQLiteCommand command = connection.CreateCommand();
+            SQLiteTransaction trans = connection.BeginTransaction();
             string sql = string.Format("REPLACE INTO {0} ({1}) VALUES ({2});", tablename, columns, columnparamnames);
             command.CommandText = sql;
 
@@ -240,7 +239,7 @@ namespace LorreLor.Cache
             trans.Dispose();
             command.Dispose();
 
-            collection.Close();
+            connection.Close();
         }
 
         public DataTable GetTable(string view, string filterFromUserInput)
@@ -253,8 +252,8 @@ namespace LorreLor.Cache
             var table = new DataTable(tableName);
             table.ReadXml(Path.Combine(_path, tableName));
 
-            SQLiteConnection collection = OpenConnection();
-            SQLiteCommand command = collection.CreateCommand();
+            SQLiteConnection connection = OpenConnection();
+            SQLiteCommand command = connection.CreateCommand();
 
             string filterStatement = string.Empty;
             string limit = string.Empty;
@@ -284,7 +283,7 @@ namespace LorreLor.Cache
             if (pageSize != 0)
             {
                 string countsql = string.Format("Select count(*) from {0} {1}", tableName, filterStatement).Trim();
-                SQLiteCommand countcommand = collection.CreateCommand();
+                SQLiteCommand countcommand = connection.CreateCommand();
                 countcommand.CommandText = countsql;
                 object scalar = countcommand.ExecuteScalar();
                 countcommand.Dispose();
@@ -304,7 +303,7 @@ namespace LorreLor.Cache
             }
 
             reader.Close();
-            collection.Close();
+            connection.Close();
             command.Dispose();
 
             return table;
@@ -317,15 +316,15 @@ namespace LorreLor.Cache
 
         public DataTable ExecuteSql(string sqlStatement)
         {
-            SQLiteConnection collection = OpenConnection();
-            SQLiteCommand command = collection.CreateCommand();
+            SQLiteConnection connection = OpenConnection();
+            SQLiteCommand command = connection.CreateCommand();
             command.CommandText = sqlStatement;
             SQLiteDataReader reader = command.ExecuteReader();
             var table = new DataTable();
             table.Load(reader);
 
             reader.Close();
-            collection.Close();
+            connection.Close();
             command.Dispose();
 
             return table;
@@ -359,9 +358,9 @@ namespace LorreLor.Cache
                 columnparamnames = columnparamnames.AddWithSeperator("@parm" + i, ", ");
             }
 
-            SQLiteConnection collection = OpenConnection();
-            SQLiteCommand command = collection.CreateCommand();
-            SQLiteTransaction trans = collection.BeginTransaction();
+            SQLiteConnection connection = OpenConnection();
+            SQLiteCommand command = connection.CreateCommand();
+            SQLiteTransaction trans = connection.BeginTransaction();
             string sql = string.Format("INSERT INTO {0} ({1}) VALUES ({2});", tablename, columns, columnparamnames);
             command.CommandText = sql; 
 
@@ -378,16 +377,16 @@ namespace LorreLor.Cache
             trans.Dispose();
             command.Dispose();
 
-            collection.Close();
+            connection.Close();
         }
 
         private void CreateNewTableFor(DataTable tableToStore)
         {
-            SQLiteConnection collection = OpenConnection();
-            var cmd = new SQLiteCommand(ConstructCreateTableSql(tableToStore), collection);
+            SQLiteConnection connection = OpenConnection();
+            var cmd = new SQLiteCommand(ConstructCreateTableSql(tableToStore), connection);
             cmd.ExecuteNonQuery();
             cmd.Dispose();
-            collection.Close();
+            connection.Close();
         }
 
         public bool TableExists(DataTable tableToStore)

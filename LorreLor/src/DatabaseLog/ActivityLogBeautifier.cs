@@ -46,18 +46,18 @@ namespace LorreLor.DatabaseLog
             if (log.Action == DatabaseLogAction.Insert)
                 return logMessage;
 
-            var changedValue = String.Empty;
+            var changedColumns = String.Empty;
 
             // All changed column names are joined with ", ", but only the first entity's old and
             // new values are shown below.
             foreach (var logEntity in log.Entities)
             {
-                changedValue = changedValue.AddWithSeperator(logEntity.ColumnField, ", ");
+                changedColumns = changedColumns.AddWithSeperator(logEntity.ColumnField, ", ");
             }
 
             // A transaction whose columns were all filtered out produces no text, and the caller
             // gets an empty string.
-            if (String.IsNullOrWhiteSpace(changedValue))
+            if (String.IsNullOrWhiteSpace(changedColumns))
                 return String.Empty;
 
             var oldValue = log.Entities[0].OldValue;
@@ -68,12 +68,12 @@ namespace LorreLor.DatabaseLog
                 case "tbl_inspections":
                     if (String.IsNullOrWhiteSpace(oldValue))
                         logMessage = String.Format("'{0}' changed '{1}' to '{2}' for this report.", log.UserName,
-                                                   changedValue, newValue);
+                                                   changedColumns, newValue);
                     else
                     {
                         logMessage = String.Format("'{0}' changed '{1}' from '{2}' to '{3}' for this report.",
                                                    log.UserName,
-                                                   changedValue, oldValue, newValue);
+                                                   changedColumns, oldValue, newValue);
                     }
                     break;
                 case "tbl_all_def":
@@ -91,12 +91,12 @@ namespace LorreLor.DatabaseLog
                     // "changed to" rather than "from ... to".
                     if (String.IsNullOrWhiteSpace(oldValue) || oldValue.ToLower()=="no date set")
                         logMessage = String.Format("'{0}' changed '{1}' to '{2}' for finding '{3}'.", log.UserName,
-                                                   changedValue, newValue, questionNumber);
+                                                   changedColumns, newValue, questionNumber);
                     else
                     {
                         logMessage =
                             String.Format("'{0}' changed '{1}' from '{2}' to '{3}' for finding '{4}'.", log.UserName,
-                                          changedValue, oldValue, newValue, questionNumber);
+                                          changedColumns, oldValue, newValue, questionNumber);
                     }
                     break;
             }

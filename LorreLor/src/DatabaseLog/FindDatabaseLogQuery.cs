@@ -134,9 +134,8 @@ namespace LorreLor.DatabaseLog
 
             foreach (LogTableDefinition tableDefinition in Tables)
             {
-                string filterForOneTable = string.Empty;
                 // Values are escaped by doubling quotes; key names are inserted as they are.
-                filterForOneTable = String.Format("table_name='{0}'", EscapeSqlLiteral(tableDefinition.TableName));
+                string filterForOneTable = String.Format("table_name='{0}'", EscapeSqlLiteral(tableDefinition.TableName));
                 foreach (PrimaryKeyForLog keyLog in tableDefinition.PrimaryKeys)
                 {
                     filterForOneTable = filterForOneTable.AddWithSeperator(

@@ -43,8 +43,6 @@ namespace LorreLor.Helpers
                 return null;
             }
 
-            Image image = null;
-
             try
             {
                 var ms = new MemoryStream(myByteArray, 0, myByteArray.Length);
@@ -52,14 +50,12 @@ namespace LorreLor.Helpers
                 // themselves and leaves the position at the end.
                 ms.Write(myByteArray, 0, myByteArray.Length);
                 // The stream stays open, as the image reads from it for its whole lifetime.
-                image = Image.FromStream(ms, true);
+                return Image.FromStream(ms, true);
             }
             catch (Exception)
             {
                 return null;
             }
-
-            return image;
         }
 
         // ReSharper disable once UnusedMember.Local

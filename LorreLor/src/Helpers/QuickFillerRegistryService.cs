@@ -101,8 +101,7 @@ namespace LorreLor.Helpers
         {
             using (var baseKey = new RegistryKeyWithStatus(Registry.CurrentUser, DefaultKeyForQuickFiller))
             {
-                var path = baseKey.GetValue("QuickFillerDbPath");
-                return path;
+                return baseKey.GetValue("QuickFillerDbPath");
             }
         }
 
