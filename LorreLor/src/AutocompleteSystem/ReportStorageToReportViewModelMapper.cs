@@ -46,7 +46,7 @@ namespace LorreLor.AutocompleteSystem
                    {
                        NewlyCreatedInspection = newlyCreatedInspection,
                        ReportId =  row.ReportId,
-                       ReportIdAsString = newlyCreatedInspection ?  "(unsynchronized)": ConvertHelper.ConvertToNullableString((object)row.ReportId),
+                       ReportIdAsString = newlyCreatedInspection ?  "(unsynchronized)": ConvertHelper.ConvertToNullableString(row.ReportId),
                        ReportTypeName = row.ReportTypeName,
                        IsArchived = row.IsArchived,
                        TemplateName = row.TemplateName,

@@ -16,15 +16,15 @@ namespace LorreLor.Datastorage
             // unit test runner. A fixed folder is returned then.
             if (Assembly.GetEntryAssembly() == null) return @"C:\resharperUnitTests\";
             // CodeBase is a file URI. LocalPath turns it into a normal Windows path.
-            var u = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);
+            var codeBaseUri = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);
             // Always ends with the directory separator, so callers can append a file name directly.
-            return System.IO.Path.GetDirectoryName(u.LocalPath) + System.IO.Path.DirectorySeparatorChar;
+            return System.IO.Path.GetDirectoryName(codeBaseUri.LocalPath) + System.IO.Path.DirectorySeparatorChar;
         }
 
         public static string GetApplicationExecutableName()
         {            
-            var u = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);            
-            return u.LocalPath;
+            var codeBaseUri = new Uri(Assembly.GetEntryAssembly().GetName().CodeBase);            
+            return codeBaseUri.LocalPath;
         }
 
         /// <summary>

@@ -21,12 +21,12 @@ namespace LorreLor.DuplicateCheck
         /// </summary>
         public IEnumerable<SelectionValue> GetSelection()
         {
-            var countries = new FindAllPortsQuery().Execute();
-            countries.Add(new InspectionPort { PortName = "at sea" });
+            var ports = new FindAllPortsQuery().Execute();
+            ports.Add(new InspectionPort { PortName = "at sea" });
 
             var selection = new Collection<SelectionValue>();
 
-            foreach (var port in countries)
+            foreach (var port in ports)
             {
                 if (string.IsNullOrWhiteSpace(port.PortName)) continue;
                 selection.Add(new SelectionValue { Text = port.PortName, Value = port.PortName });
@@ -44,7 +44,7 @@ namespace LorreLor.DuplicateCheck
         /// </summary>
         public IEnumerable<EntryMatch> Start(Action performanceIndicator)
         {
-            var concurrentStrings = GetUsedPorts().Select(proj => new EntryMatch { OriginalValue = proj });
+            var usedPortMatches = GetUsedPorts().Select(proj => new EntryMatch { OriginalValue = proj });
 
             var portEntries = new FindAllPortsQuery().Execute();
             portEntries.Add(new InspectionPort{PortName = "at sea"});
@@ -52,7 +52,7 @@ namespace LorreLor.DuplicateCheck
             var allCountries = portEntries.Select(proj => proj?.CountryName?.ToLower()).Distinct().ToList();
            
             // A new EntryMatch never has a DestinationValue, so every used port is processed here.
-            var missingMatches = concurrentStrings.Where(find => string.IsNullOrWhiteSpace(find.DestinationValue)).ToList();
+            var missingMatches = usedPortMatches.Where(find => string.IsNullOrWhiteSpace(find.DestinationValue)).ToList();
 
             foreach (var entry in missingMatches)
             {

@@ -48,9 +48,7 @@ namespace LorreLor.QuickFillerSystem
             // Observations are loaded fresh and attached to the report so the exported file
             // carries them alongside the report fields.
             var findAllObservations = new FindAllObservationsQuery {ReportId = reportToExport.ReportId};
-            var collectionOfObservationsOfThisReport = findAllObservations.Execute();
-
-            reportToExport.Observations = collectionOfObservationsOfThisReport;
+            reportToExport.Observations = findAllObservations.Execute();
 
             File.WriteAllText(filename, SerializationHelper.Serialize(reportToExport));
         }

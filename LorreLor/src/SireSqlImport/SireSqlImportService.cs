@@ -18,7 +18,7 @@ namespace LorreLor.SireSqlImport
         /// </summary>
         public string CreateInsertSqlScript(int reportId,int observationId, string inspectorComment, string ownerComment, string rootCause, string immediateAction, string suggestedAction)
         {
-            var insertScript =
+            return
                 "INSERT INTO [dbo].[sireobservations]" + Environment.NewLine +
                 "([ObservationId]" + Environment.NewLine +
                 ",[ReportId]" + Environment.NewLine +
@@ -42,7 +42,6 @@ namespace LorreLor.SireSqlImport
                 string.Format("{0}" + Environment.NewLine, "null") +
                 ")" + Environment.NewLine +
                 Environment.NewLine + "GO" + Environment.NewLine;
-            return insertScript;
 
         }
         
@@ -161,7 +160,7 @@ namespace LorreLor.SireSqlImport
             var changedate = "[ChangeDate] = GetDate()";
             var where = "WHERE [observation_id]=" + observationId;
             var go = "GO";
-            var sqlrow =
+            return
                 update + Environment.NewLine +
                 set + Environment.NewLine+
                 inspectorcomment + "," + Environment.NewLine+
@@ -172,7 +171,6 @@ namespace LorreLor.SireSqlImport
                 changedate + Environment.NewLine +
                 where + Environment.NewLine +
                 go + Environment.NewLine;
-            return sqlrow;
         }
 
         /// <summary>

@@ -77,9 +77,9 @@ namespace LorreLor.UpdateSystem
         /// <summary>
         /// Any argument containing ignoreupdates in any letter case turns the check off.
         /// </summary>
-        private static bool IsSearchForUpdatesEnabled(string[] getCommandLineArgs)
+        private static bool IsSearchForUpdatesEnabled(string[] commandLineArgs)
         {
-            return getCommandLineArgs.All(commandLineArg => !commandLineArg.ToLower().Contains("ignoreupdates"));
+            return commandLineArgs.All(commandLineArg => !commandLineArg.ToLower().Contains("ignoreupdates"));
         }
 
         /// <summary>

@@ -41,15 +41,15 @@ namespace LorreLor.ViewDefinition
         /// </summary>
         public int GetErrorCount()
         {
-            int number = 0;
+            int errorCount = 0;
             foreach (var key in errorMap.Keys)
             {
                 if (!string.IsNullOrWhiteSpace(errorMap[key]))
                 {
-                    number++;
+                    errorCount++;
                 }
             }
-            return number;
+            return errorCount;
         }
     }
 }

@@ -11,8 +11,8 @@ namespace LorreLor.QuestionaireImport.FlexibleRowReaders
 
         protected override void MapContent(QuestionStorage question, object content)
         {
-            var s = content.ToString();
-            question.ReportingVisible = s.ToLower().Trim() != "ns";
+            var cellText = content.ToString();
+            question.ReportingVisible = cellText.ToLower().Trim() != "ns";
         }
 
         protected override bool IsThisAMatchingColumnNameImplementation(string columnName)

@@ -55,10 +55,10 @@ namespace LorreLor.QuestionaireImport.FlexibleRowReaders
 
         protected override void MapContent(QuestionStorage question, object content)
         {
-            var s = content.ToString();
-            s = s.Replace("_x000D_",string.Empty);
+            var cellText = content.ToString();
+            cellText = cellText.Replace("_x000D_",string.Empty);
 
-            question.QuestionText = s;
+            question.QuestionText = cellText;
         }
     }
 }

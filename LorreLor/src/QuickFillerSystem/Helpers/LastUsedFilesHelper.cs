@@ -54,9 +54,7 @@ namespace LorreLor.QuickFillerSystem.Helpers
 
         public void DetectAndRemoveNonExistingEntries()
         {
-            List<string> existingFiles = _listOfUsedFiles.Where(File.Exists).ToList();
-
-            _listOfUsedFiles = existingFiles;
+            _listOfUsedFiles = _listOfUsedFiles.Where(File.Exists).ToList();
         }
 
         public List<string> GetlastUsedFiles()

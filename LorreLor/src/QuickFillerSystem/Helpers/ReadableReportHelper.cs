@@ -32,11 +32,11 @@ namespace LorreLor.QuickFillerSystem.Helpers
             Ship ship = shipQuery.Execute();
             Template template = templateQuery.Execute();
 
-            string str = report.InspectionDate.ToDateString() + "_" + report.InspectionPort + "_" + ship.ShipName + "_" + template.TemplateName + "_" +
+            string fileName = report.InspectionDate.ToDateString() + "_" + report.InspectionPort + "_" + ship.ShipName + "_" + template.TemplateName + "_" +
                         reportType.ReportTypeName;
 
             // Slashes from the date string would otherwise be read as directory separators.
-            return str.Replace("/", "_");
+            return fileName.Replace("/", "_");
         }
 
         public string GetFileNameForQuickFillerBaseData(string user, System.DateTime currentDate)
@@ -71,9 +71,8 @@ namespace LorreLor.QuickFillerSystem.Helpers
             Ship ship = shipQuery.Execute();
             Template template = templateQuery.Execute();
 
-            string readableName = report.InspectionDate.ToDateString() + " " + report.InspectionPort + " : " + 
+            return report.InspectionDate.ToDateString() + " " + report.InspectionPort + " : " + 
                                   ship.ShipName + " " + reportType.ReportTypeName + " (" + template.TemplateName + ")";
-            return readableName;
         }
     }
 }

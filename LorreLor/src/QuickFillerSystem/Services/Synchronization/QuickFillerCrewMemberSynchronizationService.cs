@@ -23,37 +23,36 @@ namespace LorreLor.QuickFillerSystem.Services.Synchronization
         /// </summary>
         public bool SynchronizeCrewMemberForThisReport(ReportStorage reportStorage)
         {
-            bool operationResult;
+            bool errorHappened;
 
             // Company Representative
-            int companyRepresentativeId = ReplaceWithServerCrewId(reportStorage.CompanyRepresentativeId, reportStorage.CompanyRepresentativeName, _server, out operationResult);
-            // The out flag is true on error, so true here means abort; roles already processed
-            // keep their new ids.
-            if (operationResult)
+            int companyRepresentativeId = ReplaceWithServerCrewId(reportStorage.CompanyRepresentativeId, reportStorage.CompanyRepresentativeName, _server, out errorHappened);
+            // Abort on error; roles already processed keep their new ids.
+            if (errorHappened)
                 return false;
             reportStorage.CompanyRepresentativeId = companyRepresentativeId;
 
             // Master
-            int masterId = ReplaceWithServerCrewId(reportStorage.MasterId, reportStorage.MasterName, _server, out operationResult);
-            if (operationResult)
+            int masterId = ReplaceWithServerCrewId(reportStorage.MasterId, reportStorage.MasterName, _server, out errorHappened);
+            if (errorHappened)
                 return false;
             reportStorage.MasterId = masterId;
 
             // First Officer
-            int firstMateId = ReplaceWithServerCrewId(reportStorage.FirstOfficerId, reportStorage.FirstOfficerName, _server, out operationResult);
-            if (operationResult)
+            int firstMateId = ReplaceWithServerCrewId(reportStorage.FirstOfficerId, reportStorage.FirstOfficerName, _server, out errorHappened);
+            if (errorHappened)
                 return false;
             reportStorage.FirstOfficerId = firstMateId;
 
             // Second Officer
-            int secondMateId = ReplaceWithServerCrewId(reportStorage.SecondOfficerId, reportStorage.SecondOfficerName, _server, out operationResult);
-            if (operationResult)
+            int secondMateId = ReplaceWithServerCrewId(reportStorage.SecondOfficerId, reportStorage.SecondOfficerName, _server, out errorHappened);
+            if (errorHappened)
                 return false;
             reportStorage.SecondOfficerId = secondMateId;
 
             // Chief Engineer
-            int cheId = ReplaceWithServerCrewId(reportStorage.ChiefEngineerId, reportStorage.ChiefEngineerName, _server, out operationResult);
-            if (operationResult)
+            int cheId = ReplaceWithServerCrewId(reportStorage.ChiefEngineerId, reportStorage.ChiefEngineerName, _server, out errorHappened);
+            if (errorHappened)
                 return false;
             reportStorage.ChiefEngineerId = cheId;
 
@@ -109,12 +108,12 @@ namespace LorreLor.QuickFillerSystem.Services.Synchronization
             if (!nameHandler.ExtractionSuccessful)
                 return 0;
 
-            var test = new FindAllCrewQuery
+            var crewQuery = new FindAllCrewQuery
             {
                 CrewFirstName = nameHandler.FirstName,
                 CrewLastName = nameHandler.LastName
             };
-            Collection<Person> result = test.Execute();
+            Collection<Person> result = crewQuery.Execute();
             if (result.Count > 0)
             {
                 // With several people of the same name the first match wins.
@@ -125,8 +124,8 @@ namespace LorreLor.QuickFillerSystem.Services.Synchronization
 
         private bool IsThisCrewMemberExisting(int crewId)
         {
-            var test = new FindAllCrewQuery {CrewId = crewId};
-            Collection<Person> result = test.Execute();
+            var crewQuery = new FindAllCrewQuery {CrewId = crewId};
+            Collection<Person> result = crewQuery.Execute();
             if (result.Count > 0)
             {
                 return true;

@@ -23,11 +23,11 @@ namespace LorreLor.QuickFillerSystem.Services.Synchronization
 
         public bool SynchronizeInspectorForThisReport(ReportStorage reportStorage)
         {
-            bool operationResult;
+            bool errorHappened;
 
             // Inspector
-            int inspectorId = ReplaceWithServerInspectorId(reportStorage.ReportTypeId, reportStorage.InspectorId, reportStorage.InspectorName, _server, out operationResult);
-            if (operationResult)
+            int inspectorId = ReplaceWithServerInspectorId(reportStorage.ReportTypeId, reportStorage.InspectorId, reportStorage.InspectorName, _server, out errorHappened);
+            if (errorHappened)
                 return false;
             reportStorage.InspectorId = inspectorId;
 
@@ -84,13 +84,13 @@ namespace LorreLor.QuickFillerSystem.Services.Synchronization
             if (!nameHandler.ExtractionSuccessful)
                 return 0;
 
-            var test = new FindAllInspectorsQuery
+            var inspectorQuery = new FindAllInspectorsQuery
             {
                 InspectorFirstName = nameHandler.FirstName,
                 InspectorLastName = nameHandler.LastName,
                 ReportTypeId = reportTypeId
             };
-            Collection<Inspector> result = test.Execute();
+            Collection<Inspector> result = inspectorQuery.Execute();
             if (result.Count > 0)
             {
                 // First matching inspector by name within the report type is taken.
@@ -101,8 +101,8 @@ namespace LorreLor.QuickFillerSystem.Services.Synchronization
 
         private bool IsThisInspectorExisting(int inspectorId, int reportTypeId)
         {
-            var test = new FindAllInspectorsQuery {InspectorId = inspectorId, ReportTypeId = reportTypeId};
-            Collection<Inspector> result = test.Execute();
+            var inspectorQuery = new FindAllInspectorsQuery {InspectorId = inspectorId, ReportTypeId = reportTypeId};
+            Collection<Inspector> result = inspectorQuery.Execute();
             if (result.Count > 0)
             {
                 return true;
