@@ -45,8 +45,8 @@ namespace LorreLor.AutocompleteSystem
         {
             int backoff = 0;
             int execlaststep = 0;
-            Guid uniqueexecuted = Guid.NewGuid();
-            Guid currentReturnvalue = Guid.NewGuid();
+            Guid executedPackageId = Guid.NewGuid();
+            Guid shownPackageId = Guid.NewGuid();
             Guid? workingid = Guid.NewGuid();
             do
             {
@@ -70,7 +70,7 @@ namespace LorreLor.AutocompleteSystem
                     Thread.Sleep(10);
                     continue;
                 }
-                if (newworking == currentReturnvalue || newworking == null)
+                if (newworking == shownPackageId || newworking == null)
                 {
                     Thread.Sleep(10);
                     continue;
@@ -78,19 +78,19 @@ namespace LorreLor.AutocompleteSystem
 
                 if (backoff <= 10) backoff++;
 
-                if (currpackage.IsExecuted && currpackage.UniqueId != currentReturnvalue && execlaststep >= 5)
+                if (currpackage.IsExecuted && currpackage.UniqueId != shownPackageId && execlaststep >= 5)
                 {
                     _uiRefreshMethod.RefreshUi(currpackage.GetReturnValus(), currpackage.UserInput);
-                    currentReturnvalue = newworking.Value;
+                    shownPackageId = newworking.Value;
                 }
 
-	            if (backoff >= 10 && uniqueexecuted != newworking)
+	            if (backoff >= 10 && executedPackageId != newworking)
 	            {
 					currpackage.Execute();
-	                uniqueexecuted = newworking.Value;
+	                executedPackageId = newworking.Value;
 	            }
 
-                if (uniqueexecuted == newworking)
+                if (executedPackageId == newworking)
                 {
                     execlaststep++;
                 }
