@@ -139,11 +139,11 @@ namespace ServerStandIn
         /// <summary>
         /// Copies the document's file into the server's folder; its name there is the cloud id.
         /// </summary>
-        public string UploadFile(DocumentManagementObject currentDocumentDiskfilename)
+        public string UploadFile(DocumentManagementObject currentDocument)
         {
-            var cloudId = Guid.NewGuid().ToString("N") + Path.GetExtension(currentDocumentDiskfilename.SourceFile);
+            var cloudId = Guid.NewGuid().ToString("N") + Path.GetExtension(currentDocument.SourceFile);
             Directory.CreateDirectory(_fileFolder);
-            File.Copy(currentDocumentDiskfilename.SourceFile, Path.Combine(_fileFolder, cloudId));
+            File.Copy(currentDocument.SourceFile, Path.Combine(_fileFolder, cloudId));
             return cloudId;
         }
 
